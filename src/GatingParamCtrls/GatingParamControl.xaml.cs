@@ -224,11 +224,14 @@ namespace LanbeFen.GatingParamCtrls
             ScanCombobox.SelectedValue = novelGatedParam.nImagesPerCycle.ToString();
             ScanTypeCombobox.SelectedIndex = (int)novelGatedParam.eTimeFramtType;
             this.txtScanTime.Text = novelGatedParam.nMsPerImage.ToString();
-            // Only the Backward frame type sets a radio button here. Other types leave both
-            // ScanNum and ScanTime as they were.
+            // Backward checks ScanTime, Forward checks ScanNum.
             if (novelGatedParam.eGatedFrameType == NovelGatedParam.GatedFrameType.GatedFrm_Backward)
             {
                 ScanTime.IsChecked = true;
+            }
+            else
+            {
+                ScanNum.IsChecked = true;
             }
             // Only the last window in vecBpmWin stays on screen, because each pass overwrites the
             // same two controls. An empty list leaves them unchanged.
@@ -257,12 +260,12 @@ namespace LanbeFen.GatingParamCtrls
         }
 
         /// <summary>
-        /// Writes the screen back into the passed object. A Backward type with ScanTime unchecked
-        /// is kept as it was, because nothing resets it to Forward.
+        /// Writes the screen back into the passed object. With neither frame radio checked the
+        /// frame type is kept as it was.
         /// </summary>
         public bool GetParams(ref NovelGatedParam novelGatedParam)
         {
-            if (novelGatedParam.eGatedFrameType == NovelGatedParam.GatedFrameType.GatedFrm_Forward)
+            if (ScanNum.IsChecked == true)
             {
                 novelGatedParam.eGatedFrameType = NovelGatedParam.GatedFrameType.GatedFrm_Forward;
             }

@@ -58,9 +58,6 @@ namespace LanbeFen.Other
                 }
                 else
                 {
-                    // The BedNumber control in the XAML is not written here; GetBedNumber reads
-                    // that control, so a value set through BedNum is not what GetBedNumber returns
-                    // unless the control is updated elsewhere.
                     numTextValue = value;
                     SumCollectionScope.Text = (((BedNum * 40) - (BedNum - 1) * iOverlap)).ToString();
                     OnBedNumberChanged((int)numTextValue);
@@ -71,6 +68,8 @@ namespace LanbeFen.Other
                         ChangeValue(value);
                     }
                 }
+                // The BedNumber spinner shows the kept value; GetBedNumber reads it back.
+                BedNumber.NumTextValue = numTextValue;
             }
         }
 
@@ -110,8 +109,8 @@ namespace LanbeFen.Other
                 ScanSetting.Children.Add(npanel4);
             }
 
-            // Each scan type picks its own detector mode list; a scan type not listed here leaves
-            // ProbeMode null and the loop below throws.
+            // Each scan type picks its own detector mode list; a scan type not listed here gets
+            // the general list.
             if (scanType == NovelScanType.NovelScanGatedSPECT)
             {
                 ProbeMode = NovelSPECTAcqConfig.Instance.GetGATED_DetectorModes();
@@ -147,6 +146,10 @@ namespace LanbeFen.Other
             {
                 ProbeMode = NovelSPECTAcqConfig.Instance.GetTOMOGATED_DetectorModes();
             }
+            if (ProbeMode == null)
+            {
+                ProbeMode = NovelSPECTAcqConfig.Instance.GetDetectorModes();
+            }
             for (int i = 0; i < ProbeMode.Length; i++)
             {
                 ComboBoxItem item = new ComboBoxItem();
@@ -159,6 +162,8 @@ namespace LanbeFen.Other
             // Init fills the other combo boxes after the detector modes, then the control becomes
             // its own DataContext.
             Init();
+            // A bed count the user enters in the spinner goes through BedNum.
+            BedNumber.ChangeValue = value => BedNum = value;
             this.DataContext = this;
         }
         #region INovelSPECTScanParamControl 接口实现

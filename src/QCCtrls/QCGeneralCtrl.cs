@@ -224,6 +224,9 @@ namespace LanbeFen.QCCtrls
             cbx_Reached.SelectedIndex = 0;
 
 
+            // The handler is attached before the loop, so selecting index 0 while filling also
+            // fills cbx_EnergySet with the first session's sets.
+            cbx_EnergySessions.SelectionChanged += Cbx_EnergySessions_SelectionChanged;
             EnergySession[] energys = NovelSPECTAcqDefine.NovelSPECTAcqConfig.Instance.GetEnergySessions();
             for (int i = 0; i < energys.Length; i++)
             {
@@ -233,9 +236,6 @@ namespace LanbeFen.QCCtrls
                 cbx_EnergySessions.Items.Add(combBoxItem);
                 cbx_EnergySessions.SelectedIndex = 0;
             }
-            // The handler is attached only after the loop, so selecting index 0 while filling does
-            // not fill cbx_EnergySet. It stays empty until the selection changes.
-            cbx_EnergySessions.SelectionChanged += Cbx_EnergySessions_SelectionChanged;
 
             NovelSPECTAcqConfigItem[] detectorModes = NovelSPECTAcqConfig.Instance.GetDetectorModes();
             for (int i = 0; i < detectorModes.Length; i++)

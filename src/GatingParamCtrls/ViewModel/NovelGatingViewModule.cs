@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
+using LanbeFen.QCCtrls.ViewModel;
 
 namespace LanbeFen.GatingParamCtrls.ViewModel
 {

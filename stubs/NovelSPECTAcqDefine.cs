@@ -1,0 +1,289 @@
+// Stand-in for the scanner maker's NovelSPECTAcqDefine library: the acquisition data definitions the
+// panels load and save, and NovelSPECTAcqConfig, which reads the acquisition choices (collimators,
+// energy sessions, detector modes, scan directions) from NovelSPECTAcqConfig.xml beside the program.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace NovelSPECTAcqDefine
+{
+    /// <summary>
+    /// Scan types; the first thirteen in the order the main panel's SetVisibility(int) numbers them.
+    /// </summary>
+    public enum NovelScanType
+    {
+        SPECT_STATIC,
+        SPECT_DYNAMIC_WHOLE,
+        SPECT_DYNAMIC_WHOLE_TOMO,
+        SPECT_STATIC_HEART,
+        SPECT_STATIC_CONTINUOUS_IMAGING,
+        SPECT_STATIC_TOMO,
+        SPECT_STATIC_HEART_TOMO,
+        SPECT_STATIC_CONTINUOUS_IMAGING_TOMO,
+        SPECT_DYNAMIC_WHOLE_TOMO_HEART,
+        SPECT_STATIC_HEART_TOMO_FAST,
+        SPECT_STATIC_HEART_TOMO_TestMode,
+        SPECT_DYNAMIC_GATED_TOMO_WHOLE_BODY,
+        SPECT_DYNAMIC_STATIC,
+        None,
+        BW,
+        SPECT,
+        Imager,
+        SPECT_AC,
+        SPECT_TR,
+        SPECT_CD,
+        SPECT_CS,
+        SPECT_Cone,
+        SPECT_BrainAC,
+        DynamicWBMScan,
+        GatedWBMScan,
+        NovelScanStaticPlanarQ,
+        NovelScanTomoSPECT,
+        NovelScanGatedSPECT,
+        NovelScanWOLETotal,
+        NovelScanDynamicI,
+        NovelScanPhantomUniformity,
+        NovelScanSPECTMPH,
+        NovelScanTomoGatedSPECT
+    }
+
+    public class NovelGatedParam
+    {
+        public enum GatedFrameType
+        {
+            GatedFrm_Forward,
+            GatedFrm_Backward
+        }
+
+        /// <summary>
+        /// The panel maps these to list positions, so the order is fixed.
+        /// </summary>
+        public enum GatedTimeFrameType
+        {
+            GTFT_1_3_2_3,
+            GTFT_1_0,
+            GTFT_0_1,
+            GTFT_1_2_1_2,
+            GTFT_2_3_1_3
+        }
+
+        public class AvgBeatWindow
+        {
+            public bool bUsed;
+            public int nIndex;
+            public int nAvgBpm;
+            public int nAcceptedWindow;
+        }
+
+        public int nImagesPerCycle;
+        public GatedTimeFrameType eTimeFramtType;
+        public int nMsPerImage;
+        public GatedFrameType eGatedFrameType;
+        public List<AvgBeatWindow> vecBpmWin = new List<AvgBeatWindow>();
+        public bool bBmpAutoUpdateByPeak;
+        public bool bBpmAutoUpdate;
+        public int nBpmUpdateInterval;
+        public int nBpmUpdateIntervalByPeak;
+        public bool bPVC_Rejection;
+        public int nPVC_ThresholdWithBeatPerMs;
+        public int nPVC_ThresholdWithMsPerBeat;
+    }
+
+    public class NovelScanLocationParam
+    {
+        public enum GantryDetectorMode
+        {
+            GantryDetectorMode_1N1,
+            IMAGING_180_ANGLE_ORBIT,
+            IMAGING_90_ANGLE_ORBIT
+        }
+
+        public enum ScanDirection
+        {
+            Head2Tail,
+            Tail2Head
+        }
+
+        public GantryDetectorMode eDetectorMode;
+        public double dStartingAngle;
+        public bool bScanOnExtender;
+        public bool bDefaultAcqTableHeight;
+        /// <summary>Table heights in hundredths of a cm.</summary>
+        public int nDefaultTableHeight;
+        public int nDefinitionTableHeight;
+        public int nTableHeight;
+    }
+
+    public class NovelDetectorImaging
+    {
+        /// <summary>
+        /// The two spellings name the same two detectors.
+        /// </summary>
+        public enum NovelDetectorIndex
+        {
+            NDI_First_Detector,
+            NDI_Second_Detector,
+            DetectorIndex_Detector1 = NDI_First_Detector,
+            DetectorIndex_Detector2 = NDI_Second_Detector
+        }
+
+        public class NovelSingleDetectorInfo
+        {
+            public NovelDetectorIndex eDetectorIndex;
+            public bool bDetectorUsed;
+            public string strDetViewID;
+        }
+
+        public List<NovelSingleDetectorInfo> vecSingleDetectorInfo = new List<NovelSingleDetectorInfo>();
+        public int nDetectorNumber;
+        public string strEnergySession;
+        public short nCollID;
+        public string strCollName;
+        public float dPanX;
+        public float dPanY;
+        public float dZoom;
+        public int nMatrixX;
+        public int nMatrixY;
+        public int dMaskFovX;
+        public int dMaskFovY;
+        public bool bUseEnergyCorr;
+        public bool bUseLinearCorr;
+        public bool bUseFloodCorr;
+    }
+
+    public class NovelGeneralScanParam
+    {
+        public bool bListModeAcqSyn;
+    }
+
+    public class NovelStaticScanStopCriteria
+    {
+        public enum CountsReachOnDetectorType
+        {
+            CRODT_First_Detector,
+            CRODT_Second_Detector,
+            CRODT_Each_Detector,
+            CRODT_Detector_Independent
+        }
+
+        public bool bStopByCounts;
+        public bool bStopOnTime;
+        /// <summary>Milliseconds.</summary>
+        public int nTotalTime;
+        public int nTotalKCounts;
+        public string strReachOnEnergySet;
+        public CountsReachOnDetectorType eReachOnDetector;
+    }
+
+    public class NovelTomoScanStopCriteria
+    {
+        public int nNumberOfFOV_WB;
+        public string strScanDirection;
+        public int nOverlapPixels4FOVs;
+    }
+
+    public class NM_CollimatorParam
+    {
+        public short shCollID;
+        public string strCollName;
+    }
+
+    /// <summary>
+    /// One configured choice: its display name and its value (a boxed enum value where the choice
+    /// stands for one).
+    /// </summary>
+    public class NovelSPECTAcqConfigItem
+    {
+        public string Name { get; set; }
+        public object ID { get; set; }
+    }
+
+    public class EnergySet
+    {
+        public string strEnergySetName;
+    }
+
+    public class EnergySession : NovelSPECTAcqConfigItem
+    {
+        public List<EnergySet> vecEnergySets = new List<EnergySet>();
+    }
+
+    public class NovelSPECTAcqConfig
+    {
+        public static NovelSPECTAcqConfig Instance { get; } = new NovelSPECTAcqConfig(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NovelSPECTAcqConfig.xml"));
+
+        private readonly XElement root;
+
+        private NovelSPECTAcqConfig(string file)
+        {
+            root = XDocument.Load(file).Root;
+        }
+
+        public NM_CollimatorParam[] GetAllCollimators()
+        {
+            return root.Element("Collimators").Elements("Collimator")
+                .Select(c => new NM_CollimatorParam { shCollID = (short)c.Attribute("ID"), strCollName = (string)c.Attribute("Name") })
+                .ToArray();
+        }
+
+        public EnergySession[] GetEnergySessions()
+        {
+            return root.Element("EnergySessions").Elements("EnergySession").Select(ToEnergySession).ToArray();
+        }
+
+        /// <summary>
+        /// The session with that name, or null.
+        /// </summary>
+        public EnergySession GetEnergySession(string name)
+        {
+            return GetEnergySessions().FirstOrDefault(s => s.Name == name);
+        }
+
+        private static EnergySession ToEnergySession(XElement session)
+        {
+            EnergySession energySession = new EnergySession { Name = (string)session.Attribute("Name"), ID = (string)session.Attribute("Name") };
+            energySession.vecEnergySets.AddRange(session.Elements("EnergySet").Select(s => new EnergySet { strEnergySetName = (string)s.Attribute("Name") }));
+            return energySession;
+        }
+
+        /// <summary>
+        /// The detector modes configured for a scan group; IDs are GantryDetectorMode values.
+        /// </summary>
+        private NovelSPECTAcqConfigItem[] DetectorModes(string group)
+        {
+            return root.Elements("DetectorModes").Single(g => (string)g.Attribute("Group") == group)
+                .Elements("DetectorMode").Select(ToItem<NovelScanLocationParam.GantryDetectorMode>).ToArray();
+        }
+
+        private static NovelSPECTAcqConfigItem ToItem<T>(XElement element) where T : struct, Enum
+        {
+            return new NovelSPECTAcqConfigItem { Name = (string)element.Attribute("Name"), ID = Enum.Parse<T>((string)element.Attribute("ID")) };
+        }
+
+        public NovelSPECTAcqConfigItem[] GetDetectorModes() { return DetectorModes("GENERAL"); }
+
+        public NovelSPECTAcqConfigItem[] GetGATED_DetectorModes() { return DetectorModes("GATED"); }
+
+        public NovelSPECTAcqConfigItem[] GetWHOLEBODY_DetectorModes() { return DetectorModes("WHOLEBODY"); }
+
+        public NovelSPECTAcqConfigItem[] GetSTATIC_DetectorModes() { return DetectorModes("STATIC"); }
+
+        public NovelSPECTAcqConfigItem[] GetDYNAMIC_DetectorModes() { return DetectorModes("DYNAMIC"); }
+
+        public NovelSPECTAcqConfigItem[] GetTOMO_DetectorModes() { return DetectorModes("TOMO"); }
+
+        public NovelSPECTAcqConfigItem[] GetMPHSTATIC_DetectorModes() { return DetectorModes("MPHSTATIC"); }
+
+        public NovelSPECTAcqConfigItem[] GetTOMOGATED_DetectorModes() { return DetectorModes("TOMOGATED"); }
+
+        /// <summary>
+        /// Scan directions; IDs are NovelScanLocationParam.ScanDirection values.
+        /// </summary>
+        public NovelSPECTAcqConfigItem[] GetScanDirection()
+        {
+            return root.Element("ScanDirections").Elements("ScanDirection").Select(ToItem<NovelScanLocationParam.ScanDirection>).ToArray();
+        }
+    }
+}
