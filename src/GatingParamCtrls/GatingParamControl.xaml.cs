@@ -241,6 +241,8 @@ namespace LanbeFen.GatingParamCtrls
                 nAccepted.NumTextValue = novelavgBeatWindow.nAcceptedWindow;
             }
 
+            // GetParams writes the track options only while AutoTrack is checked.
+            this.AutoTrack.IsChecked = novelGatedParam.bBmpAutoUpdateByPeak || novelGatedParam.bBpmAutoUpdate;
             this.PeakTrack.IsChecked = novelGatedParam.bBmpAutoUpdateByPeak;
 
             this.HeartRate.IsChecked = novelGatedParam.bBpmAutoUpdate;

@@ -598,7 +598,7 @@ namespace LanbeFen.Other
 
         private void TextBox_bDefaultAcqTableHeight_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (ParamControlEventHandle != null)
+            if (ParamControlEventHandle != null && radioDefaultTableHeight.IsChecked == true)
             {
                 ParamControlEventHandle.OnParamChanged(this, "TableHeight", TextBox_bDefaultAcqTableHeight.Text);
             }
@@ -788,11 +788,12 @@ namespace LanbeFen.Other
                 this.SetTheProbeMode(locationScanParam.eDetectorMode);
                 this.SetFrameAngle(locationScanParam.dStartingAngle);
                 this.SetExtensionOfThePlate(locationScanParam.bScanOnExtender);
-                this.SetTheBedIsHigh(locationScanParam.bDefaultAcqTableHeight);
                 // The default height always comes from platform config, not from
                 // locationScanParam; the config value must fit in a short.
                 this.SetBedIsHigh(Convert.ToInt16(NovelMedicalPlatformConfig.Instance().GetAttributeValue(@"SystemConfig\ScanConfig\DefaultTableAcqHeight", "Value")));
                 this.SetCustomText(locationScanParam.nDefinitionTableHeight);
+                // Checked last, so that the TableHeight it sends is the chosen box's new text.
+                this.SetTheBedIsHigh(locationScanParam.bDefaultAcqTableHeight);
                 ret = true;
             }
             catch (Exception ex)
