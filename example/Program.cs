@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using LanbeFen.GatingParamCtrls;
+using LanbeFen.MainParamCtrls;
+using LanbeFen.MainParamCtrls.ViewModels;
 using LanbeFen.Other;
 using LanbeFen.QCCtrls;
 using Newtonsoft.Json;
@@ -26,6 +28,8 @@ namespace ScanConsoleExample
         private GatingParamControl gating;
         private OtherControl other;
         private QCGeneralCtrl qc;
+        private AcqMainCtrl main;
+        private NovelScanType mainScanType;
 
         /// <summary>
         /// Passes a panel's change on to every other panel.
@@ -54,6 +58,12 @@ namespace ScanConsoleExample
             Add(gating = new GatingParamControl(scanType), host);
             Add(other = new OtherControl(scanType), host);
             Add(qc = new QCGeneralCtrl(scanType), host);
+            mainScanType = scanType;
+            if (MainStopCriteria(scanType) != null)
+            {
+                Add(main = new AcqMainCtrl(scanType), host);
+                MainParams(new NovelScanLocationParam(), new NovelDetectorImaging(), MainStopCriteria(scanType), false);
+            }
 
             gating.SetParams(gatedParam);
             other.SetParams(locationParam, detectorImaging);
@@ -82,7 +92,63 @@ namespace ScanConsoleExample
             other.GetParams(ref location, ref detector);
             other.GetTomoScanParams(ref tomo);
             qc.GetParams(ref qcLocation, ref qcDetector, ref general, ref stop);
-            return JsonConvert.SerializeObject(new { gated, location, detector, tomo, qcLocation, qcDetector, general, stop }, Formatting.Indented);
+            NovelScanLocationParam mainLocation = new NovelScanLocationParam();
+            NovelDetectorImaging mainDetector = new NovelDetectorImaging();
+            object mainStop = MainStopCriteria(mainScanType);
+            if (main != null)
+            {
+                MainParams(mainLocation, mainDetector, mainStop, true);
+            }
+            return JsonConvert.SerializeObject(new { gated, location, detector, tomo, qcLocation, qcDetector, general, stop, mainLocation, mainDetector, mainStop }, Formatting.Indented);
+        }
+
+        /// <summary>
+        /// Fresh stop criteria of the scan type's family (the tomo orbits are given a frame angle),
+        /// or null for a type the main panel does not serve.
+        /// </summary>
+        private static object MainStopCriteria(NovelScanType scanType)
+        {
+            switch (scanType)
+            {
+                case NovelScanType.SPECT_STATIC_HEART:
+                    return new NovelGatedScanParam();
+                case NovelScanType.SPECT_DYNAMIC_WHOLE:
+                case NovelScanType.SPECT_DYNAMIC_WHOLE_TOMO:
+                case NovelScanType.SPECT_DYNAMIC_WHOLE_TOMO_HEART:
+                case NovelScanType.SPECT_DYNAMIC_GATED_TOMO_WHOLE_BODY:
+                    return new NovelDynamicScanStopCriteria();
+                case NovelScanType.SPECT_STATIC_CONTINUOUS_IMAGING:
+                case NovelScanType.SPECT_STATIC_CONTINUOUS_IMAGING_TOMO:
+                    return new NovelWholeBodyScanStopCriteria();
+                case NovelScanType.SPECT_STATIC_TOMO:
+                case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
+                    return new NovelTomoScanStopCriteria { dImagineArc = 360, dStepAngle = 3 };
+                case NovelScanType.SPECT_STATIC_HEART_TOMO:
+                case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    return new NovelGatedTomoScanStopCriteria { dImagineArc = 180, dStepAngle = 3 };
+                case NovelScanType.SPECT_STATIC:
+                case NovelScanType.SPECT_DYNAMIC_STATIC:
+                    return new NovelStaticScanStopCriteria();
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Loads the main panel, or reads it back, with the overload of the criteria's family.
+        /// </summary>
+        private void MainParams(NovelScanLocationParam location, NovelDetectorImaging detector, object stop, bool read)
+        {
+            AcqMainCtrlViewModel vm = main.AcqMain;
+            switch (stop)
+            {
+                case NovelGatedScanParam s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+                case NovelDynamicScanStopCriteria s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+                case NovelWholeBodyScanStopCriteria s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+                case NovelGatedTomoScanStopCriteria s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+                case NovelTomoScanStopCriteria s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+                case NovelStaticScanStopCriteria s: _ = read ? vm.GetParams(ref location, ref detector, ref s) : vm.SetParams(location, detector, s); break;
+            }
         }
     }
 

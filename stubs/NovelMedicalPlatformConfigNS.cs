@@ -48,5 +48,14 @@ namespace NovelMedicalPlatformConfigNS
         {
             return Find(path)?.Attribute(attribute)?.Value;
         }
+
+        /// <summary>
+        /// The Value attribute at a path, as a bool; false where the path has none.
+        /// </summary>
+        public bool GetConfigValueBoolean(string path)
+        {
+            string value = GetAttributeValue(path, "Value");
+            return value != null && bool.Parse(value);
+        }
     }
 }

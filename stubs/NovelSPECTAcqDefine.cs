@@ -114,6 +114,21 @@ namespace NovelSPECTAcqDefine
         public int nDefaultTableHeight;
         public int nDefinitionTableHeight;
         public int nTableHeight;
+
+        /// <summary>
+        /// Gantry rotation direction; the values are those of SPECTRotation.ERotAngleOrientation.
+        /// </summary>
+        public enum RotationDirectionType
+        {
+            RDT_Clockwise,
+            RDT_CounterClockwise
+        }
+
+        public RotationDirectionType eRotationDir;
+        /// <summary>ID of the chosen patient position, as configured in NovelSPECTAcqConfig.xml.</summary>
+        public string strPatientPosition;
+        /// <summary>Table start position in cm.</summary>
+        public double dTableStartPosition;
     }
 
     public class NovelDetectorImaging
@@ -175,6 +190,8 @@ namespace NovelSPECTAcqDefine
         public int nTotalKCounts;
         public string strReachOnEnergySet;
         public CountsReachOnDetectorType eReachOnDetector;
+        /// <summary>Unit the total time is shown in: 0 seconds, 1 minutes.</summary>
+        public int ndateUnit;
     }
 
     public class NovelTomoScanStopCriteria
@@ -182,6 +199,43 @@ namespace NovelSPECTAcqDefine
         public int nNumberOfFOV_WB;
         public string strScanDirection;
         public int nOverlapPixels4FOVs;
+
+        public enum TomoScanMode
+        {
+            ImageBased,
+            GantryRotation
+        }
+
+        /// <summary>
+        /// The same values as NovelStaticScanStopCriteria.CountsReachOnDetectorType.
+        /// </summary>
+        public enum CountsReachOnDetectorType
+        {
+            CRODT_First_Detector,
+            CRODT_Second_Detector,
+            CRODT_Each_Detector,
+            CRODT_Detector_Independent
+        }
+
+        public double dImagineArc;
+        public double dStepAngle;
+        public bool bContinuous;
+        public int nNumberOfAngles;
+        public TomoScanMode eTomoScanMode;
+        public bool bStopOnTime;
+        public bool bStopByCounts;
+        /// <summary>Unit the time per angle is shown in: 0 seconds, 1 minutes.</summary>
+        public int ndateUnit;
+        /// <summary>Milliseconds.</summary>
+        public int nTimePerAngle;
+        public int nKCountsPerAngle;
+        public CountsReachOnDetectorType eReachOnDetector;
+        public string strReachOnEnergySet;
+        public int nRotationSpeedUnit;
+        public double dRotationSpeed;
+        public int nDynamicTomoRotations;
+        public bool bCTEnable;
+        public string strCTProtocol;
     }
 
     public class NM_CollimatorParam
@@ -202,7 +256,7 @@ namespace NovelSPECTAcqDefine
 
     public class EnergySet
     {
-        public string strEnergySetName;
+        public string strEnergySetName { get; set; }
     }
 
     public class EnergySession : NovelSPECTAcqConfigItem
@@ -284,6 +338,92 @@ namespace NovelSPECTAcqDefine
         public NovelSPECTAcqConfigItem[] GetScanDirection()
         {
             return root.Element("ScanDirections").Elements("ScanDirection").Select(ToItem<NovelScanLocationParam.ScanDirection>).ToArray();
+        }
+
+        /// <summary>
+        /// The patient positions of the first group whose scan types and detector modes (each a
+        /// space-separated list, absent for all) include the ones given; IDs are strings.
+        /// </summary>
+        public NovelSPECTAcqConfigItem[] GetPatientPositions(NovelScanType scanType, NovelScanLocationParam.GantryDetectorMode detectorMode)
+        {
+            return root.Elements("PatientPositions")
+                .First(g => Includes(g, "ScanTypes", scanType.ToString()) && Includes(g, "DetectorModes", detectorMode.ToString()))
+                .Elements("PatientPosition").Select(p => new NovelSPECTAcqConfigItem { Name = (string)p.Attribute("Name"), ID = (string)p.Attribute("ID") })
+                .ToArray();
+        }
+
+        private static bool Includes(XElement group, string attribute, string name)
+        {
+            string names = (string)group.Attribute(attribute);
+            return names == null || names.Split(' ').Contains(name);
+        }
+    }
+
+    /// <summary>
+    /// Stop criteria of a gated planar scan: the general criteria plus a stop by accepted beats.
+    /// </summary>
+    public class NovelGatedScanStopCriteria
+    {
+        public NovelStaticScanStopCriteria generalStopCriteria = new NovelStaticScanStopCriteria();
+        public bool bStopByAcceptedBeats;
+        public int nStopByAcceptedBeats;
+    }
+
+    public class NovelGatedScanParam
+    {
+        public NovelGatedScanStopCriteria gatedStopCriteria = new NovelGatedScanStopCriteria();
+    }
+
+    /// <summary>
+    /// Stop criteria of a dynamic scan: its phases in order, times in milliseconds.
+    /// </summary>
+    public class NovelDynamicScanStopCriteria
+    {
+        public class DynamicPhase
+        {
+            public int nFrameTime;
+            public int nNumberOfFrames;
+            public int nStartDelay;
+            public int nFrameDelay;
+            public bool bPauseAtStart;
+            public int nPhaseTime;
+        }
+
+        public List<DynamicPhase> vecPhases = new List<DynamicPhase>();
+    }
+
+    public class NovelWholeBodyScanStopCriteria
+    {
+        public enum WholeBodyScanMode
+        {
+            ContinueScanMode,
+            StepScanMode
+        }
+
+        public WholeBodyScanMode eScanMode;
+        /// <summary>Unit the step time is shown in: 0 seconds, 1 minutes.</summary>
+        public int ndateUnit;
+        /// <summary>Milliseconds.</summary>
+        public int nScanTimeStepWB;
+        /// <summary>Table speed times 10.</summary>
+        public int nTableScanSpeedWB;
+    }
+
+    public class NovelGatedTomoScanStopCriteria : NovelTomoScanStopCriteria
+    {
+        public bool bStopByAcceptedBeats;
+        public int nStopByAcceptedBeatsPerImage;
+    }
+
+    public static class SPECTRotation
+    {
+        /// <summary>
+        /// The same values as NovelScanLocationParam.RotationDirectionType.
+        /// </summary>
+        public enum ERotAngleOrientation
+        {
+            kPositiveRotationAngle,
+            kNegativeRotationAngle
         }
     }
 }

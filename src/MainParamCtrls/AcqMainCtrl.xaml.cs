@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace LanbeFen.MainParamCtrls
 {
@@ -47,8 +48,8 @@ namespace LanbeFen.MainParamCtrls
             NovelSetScanPanel novelStopInfo = new NovelSetScanPanel(@"停止条件", StopInfo);
             ScanSetting.Children.Add(novelStopInfo);
 
-            // Only the listed scan types get the CT section; any other type, including None,
-            // leaves CTSet detached and unshown.
+            // The listed scan types get the CT section here; of the other types, only those with
+            // CT settings get it, below, and the rest leave CTSet detached and unshown.
             switch (scanType)
             {
                 case NovelScanType.SPECT_AC:
@@ -96,7 +97,13 @@ namespace LanbeFen.MainParamCtrls
             {
                 AcqMain = new AcqMainCtrlViewModel();
             }
-            AcqMain.SetScanType(scanType);
+            AcqMain.SetScanType(scanType, AcqMain.CurrentDetectorMode);
+            // The types for which SetVisibility shows CT settings get the CT section as well.
+            if (AcqMain.MainCtrlModel.CTSetVisibility == Visibility.Visible && CTSet.Parent == null)
+            {
+                ScanSetting.UnregisterName("CTSet");
+                ScanSetting.Children.Add(new NovelSetScanPanel(@"CT设置", CTSet));
+            }
             // Registers the callback the view model invokes when table position data should be
             // pushed into the position image.
             AcqMain.OnPositionAction(OnPostionAction);
@@ -107,6 +114,20 @@ namespace LanbeFen.MainParamCtrls
         void OnPostionAction()
         {
             this.PositionControl.PushTableImageValue(AcqMain.AcqPositionModel);
+        }
+
+        /// <summary>
+        /// Wired to the SelectionChanged of every combo box in this panel and its stop-condition
+        /// panels: when the user changes a combo box whose Tag is bound to a view-model command,
+        /// the command runs. Changes made by loading values run nothing.
+        /// </summary>
+        private void Command_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ComboBox comboBox = e.OriginalSource as ComboBox;
+            if (comboBox != null && comboBox.Tag is ICommand && (comboBox.IsDropDownOpen || comboBox.IsKeyboardFocusWithin))
+            {
+                ((ICommand)comboBox.Tag).Execute(null);
+            }
         }
         //=======================NovelSPECT Control 
         public string ParamControlName

@@ -1,4 +1,5 @@
-using TelnoVikScanGeneralControl;
+using NovelSPECTScanGeneralControl;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace LanbeFen.MainParamCtrls
@@ -7,9 +8,9 @@ namespace LanbeFen.MainParamCtrls
     /// AcqStopConditionGeneral.xaml 的交互逻辑
     /// </summary>
     [System.ComponentModel.DesignTimeVisible(false)]
-    public partial class AcqStopConditionGeneral : UserControl, ITelnoVikScanParamControl
+    public partial class AcqStopConditionGeneral : UserControl, INovelSPECTScanParamControl
     {
-        private ViewModels.AcqStopConditionGeneralViewModel AcqStop { get; set; }
+        private Models.AcqStopConditionGeneralModel AcqStop { get; set; }
         public string ParamControlName { get => "停止条件"; }
         /// <summary>
         /// Fixed identifier for this panel, kept separate from the display name.
@@ -21,7 +22,7 @@ namespace LanbeFen.MainParamCtrls
             InitializeComponent();
         }
 
-        public void RespondParamChanged(ITelnoVikScanParamControl sourceParamControl, string paramName, object paramData)
+        public void RespondParamChanged(INovelSPECTScanParamControl sourceParamControl, string paramName, object paramData)
         {
             // Changes raised by other panels are ignored.
             return;
@@ -31,6 +32,14 @@ namespace LanbeFen.MainParamCtrls
             // Every parameter name yields null, so this panel reports no values to the scan setup.
             return null;
         }
-        public ITelnoVikScanParamControlEventHandle ParamControlEventHandle { get; set; }
+        public INovelSPECTScanParamControlEventHandle ParamControlEventHandle { get; set; }
+
+        /// <summary>
+        /// Wired to the stop-time box: the typed time is checked when the box loses focus.
+        /// </summary>
+        private void StopTime_LostFocus(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as ViewModels.AcqMainCtrlViewModel).InputStopTimeCommand.Execute(null);
+        }
     }
 }

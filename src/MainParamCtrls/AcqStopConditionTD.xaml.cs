@@ -100,6 +100,7 @@ namespace LanbeFen.MainParamCtrls
             _scanNumbers.Add(new ScanNumber { Id = 1, Code = "ms", Desc = "毫秒" });
             _scanNumber = new ScanNumber();
             this.cbxDateUnit.ItemsSource = ScanNumbers;
+            this.cbxDateUnit.SelectedIndex = 0;
             // At construction the grid usually has no rows yet, so the first row is only selected
             // if items are already present.
             if (0 < this.StopCondition.Items.Count)
@@ -117,7 +118,7 @@ namespace LanbeFen.MainParamCtrls
             {
                 if (data.LengthPerFrame.ToString() != null)
                 {
-                    txtLengthPerFrame.Text = data.LengthPerFrame.ToString();
+                    txtLengthPerFrame.Text = (cbxDateUnit.SelectedIndex == 0 ? data.LengthPerFrame : data.LengthPerFrame * 1000).ToString();
                 }
 
                 if (data.TotalFrame.ToString() != null)
@@ -182,7 +183,7 @@ namespace LanbeFen.MainParamCtrls
                 {
                     dataModel.PositionNum = StopCondition.Items.Count + 1;
                 }
-                dataModel.LengthPerFrame = Convert.ToDecimal(txtLengthPerFrame.Text);
+                dataModel.LengthPerFrame = LengthPerFrame;
                 dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
                 dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
                 dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
@@ -242,7 +243,7 @@ namespace LanbeFen.MainParamCtrls
                 // index. Inserting there places the new phase just before it: with rows 1, 2, 3
                 // and row 2 selected, it goes in at index 1.
                 dataModel.PositionNum = selectData.PositionNum - 1;
-                dataModel.LengthPerFrame = Convert.ToDecimal(txtLengthPerFrame.Text);
+                dataModel.LengthPerFrame = LengthPerFrame;
                 dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
                 dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
                 dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
@@ -324,7 +325,7 @@ namespace LanbeFen.MainParamCtrls
                 else
                 {
                     selectData.PositionNum = selectData.PositionNum;
-                    selectData.LengthPerFrame = Convert.ToDecimal(txtLengthPerFrame.Text);
+                    selectData.LengthPerFrame = LengthPerFrame;
                     selectData.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
                     selectData.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
                     selectData.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
@@ -400,15 +401,15 @@ namespace LanbeFen.MainParamCtrls
         {
             try
             {
-                // In seconds the typed value is stored directly. In milliseconds the text is
-                // rewritten from the stored seconds value, which fires this handler again.
+                // The typed value is stored in seconds: as it is in seconds, divided by 1000 in
+                // milliseconds.
                 if (cbxDateUnit.SelectedIndex == 0)
                 {
                     LengthPerFrame = Convert.ToDecimal(txtLengthPerFrame.Text);
                 }
                 else
                 {
-                    txtLengthPerFrame.Text = (LengthPerFrame * 1000).ToString();
+                    LengthPerFrame = Convert.ToDecimal(txtLengthPerFrame.Text) / 1000;
                 }
                 ChangeUnint();
             }
@@ -416,6 +417,11 @@ namespace LanbeFen.MainParamCtrls
             {
                 NovelLogManagement.NovelLog.WriteLog(NovelLogManagement.Log4NetLevel.Error, "NovelMedicalStation", "TxtLengthPerFrame_TextChanged", "STxtLengthPerFrame_TextChanged catche ex: {0}.", ex.Message);
             }
+        }
+
+        private void TxtTotalFrame_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            ChangeUnint();
         }
 
         private void TxtDelayOfFrame_TextChanged(object sender, TextChangedEventArgs e)
@@ -501,9 +507,6 @@ namespace LanbeFen.MainParamCtrls
                         totalFrame = (Convert.ToInt32(txtTotalFrame.Text) - 1) * Convert.ToDecimal(txtDelayOfFrame.Text);
                         delay = Convert.ToDecimal(txtDelayOfStart.Text);
                         txtTotalTimesOfPosition.Text = (frame + totalFrame + delay).ToString();
-                        // Writing the frame length text raises TextChanged, which calls this
-                        // method again; the handlers catch and log any conversion error.
-                        txtLengthPerFrame.Text = LengthPerFrame.ToString();
                     }
                     else
                     {
@@ -513,7 +516,6 @@ namespace LanbeFen.MainParamCtrls
                         totalFrame = (Convert.ToInt32(txtTotalFrame.Text) - 1) * Convert.ToDecimal(txtDelayOfFrame.Text);
                         delay = Convert.ToDecimal(txtDelayOfStart.Text);
                         txtTotalTimesOfPosition.Text = (frame + totalFrame + delay).ToString();
-                        txtLengthPerFrame.Text = (Convert.ToDecimal(LengthPerFrame) * 1000).ToString();
                     }
                 }
             }

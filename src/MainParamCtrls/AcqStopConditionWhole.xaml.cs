@@ -13,7 +13,7 @@ namespace LanbeFen.MainParamCtrls
     [DesignTimeVisible(false)]
     public partial class AcqStopConditionWhole : UserControl, INovelSPECTScanParamControl
     {
-        AcqStopConditionWholeViewModel conditionWholeViewModel { get; set; }
+        Models.AcqStopConditionWholeModel conditionWholeViewModel { get; set; }
 
         public AcqStopConditionWhole()
         {

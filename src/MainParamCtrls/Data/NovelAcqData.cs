@@ -124,6 +124,12 @@ namespace LanbeFen.MainParamCtrls.Data
                  new NovelValue(){Name="顺时针",Value="0"},
                  new NovelValue(){Name="逆时针",Value="1"}
              };
+
+            CTProtocols = new List<NovelValue>() {
+                 new NovelValue(){Name="衰减校正",Value="AC"},
+                 new NovelValue(){Name="定位",Value="Localization"},
+                 new NovelValue(){Name="诊断",Value="Diagnostic"}
+             };
         }
 
         /// <summary>
@@ -185,5 +191,10 @@ namespace LanbeFen.MainParamCtrls.Data
         /// 旋转方向
         /// </summary>
         public static List<NovelValue> RotationOrientationType { get; set; }
+
+        /// <summary>
+        /// CT协议
+        /// </summary>
+        public static List<NovelValue> CTProtocols { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace LanbeFen.MainParamCtrls.Models
 {
-    using TelnoVikAcqDefine;
+    using NovelSPECTAcqDefine;
     using LanbeFen.MainParamCtrls.Data;
     using LanbeFen.MainParamCtrls.Utils.NovelRules;
     using LanbeFen.MainParamCtrls.ViewModels;
@@ -261,7 +261,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
             if (detectorImageParam != null && !string.IsNullOrEmpty(detectorImageParam.strEnergySession))
             {
-                EnergySession session = TelnoVikAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
+                EnergySession session = NovelSPECTAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
                 energySets.Clear();
 
                 foreach(EnergySet set in session.vecEnergySets)
@@ -363,7 +363,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                 if (detectorImageParam != null && !string.IsNullOrEmpty(detectorImageParam.strEnergySession))
                 {
-                    EnergySession session = TelnoVikAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
+                    EnergySession session = NovelSPECTAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
                     energySets.Clear();
 
                     foreach (EnergySet set in session.vecEnergySets)
@@ -457,7 +457,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                 if (detectorImageParam != null && !string.IsNullOrEmpty(detectorImageParam.strEnergySession))
                 {
-                    EnergySession session = TelnoVikAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
+                    EnergySession session = NovelSPECTAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
                     energySets.Clear();
 
                     foreach (EnergySet set in session.vecEnergySets)
@@ -467,9 +467,12 @@ namespace LanbeFen.MainParamCtrls.Models
 
                     EnergySetDataSource = energySets;
 
-                    // The preset is always reset to the first set of the session, so a count stop
-                    // sends that name and not an earlier choice.
-                    EnergcyPresets = energySets[0].strEnergySetName;
+                    // The chosen preset is kept when the session holds it; otherwise the first set
+                    // of the session is taken.
+                    if (!energySets.Any(set => set.strEnergySetName == EnergcyPresets))
+                    {
+                        EnergcyPresets = energySets[0].strEnergySetName;
+                    }
                 }
 
                 if (StopMode == TOMOStopMode.IsStep)
@@ -534,7 +537,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                 if (detectorImageParam != null && !string.IsNullOrEmpty(detectorImageParam.strEnergySession))
                 {
-                    EnergySession session = TelnoVikAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
+                    EnergySession session = NovelSPECTAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
                     energySets.Clear();
                     foreach (EnergySet set in session.vecEnergySets)
                     {
@@ -601,8 +604,8 @@ namespace LanbeFen.MainParamCtrls.Models
 
         /// <summary>
         /// A value of 0 or 1 narrows the list to the detector whose Value equals that number; any
-        /// other value lists every detector. A negative value also clears Detector, and the null
-        /// assignment above is immediately replaced.
+        /// other value lists every detector. Detector becomes the entry with that Value; a negative
+        /// value clears it, and the null assignment above is immediately replaced.
         /// </summary>
         public void UpdateDetectorDataSource(int detectorValue)
         {
@@ -630,7 +633,7 @@ namespace LanbeFen.MainParamCtrls.Models
                     this.Detector = detectorInfos[0].Value;
                 }
                 else
-                    this.Detector = detectorInfos[detectorValue].Value;
+                    this.Detector = detectorValue.ToString();
             }
             else
             {

@@ -1,6 +1,6 @@
 namespace LanbeFen.MainParamCtrls.Models
 {
-    using TelnoVikAcqDefine;
+    using NovelSPECTAcqDefine;
     using LanbeFen.MainParamCtrls.Utils.NovelRules;
     using LanbeFen.MainParamCtrls.ViewModels;
     using System;
@@ -126,11 +126,12 @@ namespace LanbeFen.MainParamCtrls.Models
                 switch (stopCriteria.eScanMode)
                 {
                     case NovelWholeBodyScanStopCriteria.WholeBodyScanMode.ContinueScanMode:
-                        // Only one flag is set here; the other flag keeps its previous value, so
-                        // both can end up true.
+                        // Both flags are set, so exactly one of them is true.
                         this.IsContinuation = true;
+                        this.IsStep = false;
                         break;
                     case NovelWholeBodyScanStopCriteria.WholeBodyScanMode.StepScanMode:
+                        this.IsContinuation = false;
                         this.IsStep = true;
                         break;
                     default:

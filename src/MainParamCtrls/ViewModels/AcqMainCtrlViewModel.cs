@@ -1,5 +1,5 @@
 using NovelSPECTAcqDefine;
-using LanbeFen.MainParamCtrls.Command;
+using LanbeFen.NovelCTParamCtrls.Command;
 using LanbeFen.MainParamCtrls.Data;
 using LanbeFen.MainParamCtrls.Models;
 using System;
@@ -88,6 +88,9 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             this.CurrentDetectorMode = detectorMode;
 
             this.SetVisibility(this.scanType);
+            // SetVisibility may have put new stop-condition and CT models in place; every binding
+            // is told, so the view edits the models that GetParams reads.
+            this.OnPropertyChanged(string.Empty);
 
             NovelSPECTAcqDefine.NovelSPECTAcqConfigItem[] pPositions = 
                 NovelSPECTAcqDefine.NovelSPECTAcqConfig.Instance.GetPatientPositions(AcqType, detectorMode);
@@ -434,7 +437,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             }
             else
             {
-                StopConditionTGModel.GetParams(ref locationScanParam, ref detectorImageParam, ref gatedTomoScanStopCriteria);
+                StopConditionTGModel.GetParams(ref locationScanParam, ref detectorImageParam, ref gatedTomoScanStopCriteria, acqScanType);
             }
            
             // The CT settings are always written last, after the branch above. A call to this
@@ -479,7 +482,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             }
             else
             {
-                StopConditionTGModel.GetParams(ref locationScanParam, ref detectorImageParam, ref tomoScanStopCriteria);
+                StopConditionTGModel.GetParams(ref locationScanParam, ref detectorImageParam, ref tomoScanStopCriteria, acqScanType);
             }
 
             this.AcqCTSet.GetParams(ref tomoScanStopCriteria);
@@ -662,6 +665,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     case NovelScanType.SPECT_STATIC_HEART:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    case NovelScanType.SPECT_DYNAMIC_STATIC:
                         this.StopConditionGeneralModel.UpDateSource(EnergyData);
                         break;
                     case NovelScanType.SPECT_STATIC_TOMO:
@@ -690,6 +694,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     case NovelScanType.SPECT_STATIC_HEART:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    case NovelScanType.SPECT_DYNAMIC_STATIC:
                         StopConditionGeneralModel.UpdateDetectorDataSource(0);
                         break;
                     case NovelScanType.SPECT_STATIC_TOMO:
@@ -709,6 +714,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     case NovelScanType.SPECT_STATIC_HEART:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    case NovelScanType.SPECT_DYNAMIC_STATIC:
                         StopConditionGeneralModel.UpdateDetectorDataSource(1);
                         break;
                     case NovelScanType.SPECT_STATIC_TOMO:
@@ -728,6 +734,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     case NovelScanType.SPECT_STATIC_HEART:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    case NovelScanType.SPECT_DYNAMIC_STATIC:
                         StopConditionGeneralModel.UpdateDetectorDataSource(2);
                         break;
                     case NovelScanType.SPECT_STATIC_TOMO:
@@ -747,6 +754,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     case NovelScanType.SPECT_STATIC_HEART:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_FAST:
                     case NovelScanType.SPECT_STATIC_HEART_TOMO_TestMode:
+                    case NovelScanType.SPECT_DYNAMIC_STATIC:
                         StopConditionGeneralModel.UpdateDetectorDataSource(-1);
                         break;
                     case NovelScanType.SPECT_STATIC_TOMO:

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using LanbeFen.GatingParamCtrls.ViewModel;
 
 namespace LanbeFen.NovelCTParamCtrls.Command
 {
