@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using LanbeFen.GatingParamCtrls;
 using LanbeFen.MainParamCtrls;
 using LanbeFen.MainParamCtrls.ViewModels;
+using LanbeFen.NovelCTParamCtrls.Controls;
 using LanbeFen.Other;
 using LanbeFen.QCCtrls;
 using Newtonsoft.Json;
@@ -24,12 +25,14 @@ namespace ScanConsoleExample
         private readonly NovelGeneralScanParam generalParam = new NovelGeneralScanParam();
         private readonly NovelStaticScanStopCriteria staticStop = new NovelStaticScanStopCriteria();
         private readonly NovelTomoScanStopCriteria tomoStop = new NovelTomoScanStopCriteria();
+        private NovelCTScanParam ctParam = new NovelCTScanParam();
 
         private GatingParamControl gating;
         private OtherControl other;
         private QCGeneralCtrl qc;
         private AcqMainCtrl main;
         private NovelScanType mainScanType;
+        private GarsaRixCtrl ct;
 
         /// <summary>
         /// Passes a panel's change on to every other panel.
@@ -64,11 +67,16 @@ namespace ScanConsoleExample
                 Add(main = new AcqMainCtrl(scanType), host);
                 MainParams(new NovelScanLocationParam(), new NovelDetectorImaging(), MainStopCriteria(scanType), false);
             }
+            Add(ct = new GarsaRixCtrl(), host);
 
             gating.SetParams(gatedParam);
             other.SetParams(locationParam, detectorImaging);
             other.SetTomoScanParams(tomoStop);
             qc.SetParams(locationParam, detectorImaging, generalParam, staticStop);
+            // The CT protocols come from the protocol file; a fresh plan takes their settings.
+            ct.NovelCTProtocol.InitCTProtocol(true, ctParam);
+            ct.NovelCTProtocol.SetProtocolParams(ref ctParam);
+            ct.NovelCTProtocol.SetParams(ctParam);
 
             TextBox result = new TextBox { IsReadOnly = true, TextWrapping = TextWrapping.Wrap };
             Button read = new Button { Content = "GetParams", Margin = new Thickness(5) };
@@ -99,7 +107,11 @@ namespace ScanConsoleExample
             {
                 MainParams(mainLocation, mainDetector, mainStop, true);
             }
-            return JsonConvert.SerializeObject(new { gated, location, detector, tomo, qcLocation, qcDetector, general, stop, mainLocation, mainDetector, mainStop }, Formatting.Indented);
+            NovelCTScanParam ctScan = new NovelCTScanParam();
+            ct.NovelCTProtocol.GetTOPOParams(ref ctScan);
+            ct.NovelCTProtocol.GetAxialParams(ref ctScan);
+            ct.NovelCTProtocol.GetHelicalParams(ref ctScan);
+            return JsonConvert.SerializeObject(new { gated, location, detector, tomo, qcLocation, qcDetector, general, stop, mainLocation, mainDetector, mainStop, ctScan }, Formatting.Indented);
         }
 
         /// <summary>

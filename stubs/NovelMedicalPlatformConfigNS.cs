@@ -1,6 +1,7 @@
 // Stand-in for the scanner maker's platform configuration service: reads the configuration tree
 // from NovelMedicalPlatformConfig.xml beside the program and looks values up by path (A\B\C).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -56,6 +57,22 @@ namespace NovelMedicalPlatformConfigNS
         {
             string value = GetAttributeValue(path, "Value");
             return value != null && bool.Parse(value);
+        }
+
+        /// <summary>
+        /// The Value attribute of the element at a path, or null.
+        /// </summary>
+        public string GetConfigValue(string path)
+        {
+            return GetAttributeValue(path, "Value");
+        }
+
+        /// <summary>
+        /// The Value attribute of the element at a path as a number; 0 when there is none.
+        /// </summary>
+        public double GetConfigValueDouble(string path)
+        {
+            return Convert.ToDouble(GetConfigValue(path), CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,11 +1,15 @@
 // Stand-in for the scanner maker's NovelSPECTAcqDefine library: the acquisition data definitions the
 // panels load and save, and NovelSPECTAcqConfig, which reads the acquisition choices (collimators,
 // energy sessions, detector modes, scan directions) from NovelSPECTAcqConfig.xml beside the program.
+// Also the CT scan plan (NovelCTScanParam, NovelCTSeriesInfo) and NovelSPECTAcqCTConfig, which reads
+// the CT protocol file paths from NovelSPECTAcqCTConfig.xml.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Newtonsoft.Json;
 
 namespace NovelSPECTAcqDefine
 {
@@ -425,5 +429,242 @@ namespace NovelSPECTAcqDefine
             kPositiveRotationAngle,
             kNegativeRotationAngle
         }
+    }
+
+    /// <summary>
+    /// The CT part of a scan plan: the scout, axial and helical scan settings and the plan's
+    /// protocol list. Protocols stays null until a list is written, which callers test for.
+    /// </summary>
+    public class NovelCTScanParam
+    {
+        public class CT_ScoutParam
+        {
+            public uint kv;
+            public uint ma;
+            public uint bowtieFilter;
+            public uint topoStartAngle;
+            public uint scanDirection;
+            public float scanLength;
+            public int startMode;
+            public float topoTableSpeed;
+            public int gate;
+            public uint autovoice;
+            public uint autovoiceDelay;
+            public string prescanRecording;
+            public string postscanRecording;
+        }
+
+        public class CT_AxialScanParam
+        {
+            public uint kv;
+            public uint ma;
+            public float collimatorOpening;
+            public uint bowtieFilter;
+            public uint scanDirection;
+            public float scanSpeed;
+            public float tablePosition;
+            public float feed;
+            public uint numberOfAcquisitions;
+            public float tiltAngle;
+            public int startMode;
+            public float clusterDelay;
+            public int intershotDelay;
+            public int VAFCountThreshold;
+            public int fullAcquisition;
+            public int gate;
+            public int injector;
+            public int maModulation;
+            public int bolusMonitorScan;
+            public uint autovoice;
+            public uint autovoiceDelay;
+            public string prescanRecording;
+            public string postscanRecording;
+        }
+
+        public class CT_HelicalScanParam
+        {
+            public uint kv;
+            public uint ma;
+            public float collimatorOpening;
+            public uint bowtieFilter;
+            public uint scanDirection;
+            public float scanSpeed;
+            public int startMode;
+            public float clusterDelay;
+            public float Pitch;
+            public int VAFCountThreshold;
+            public int gate;
+            public int injector;
+            public int maModulation;
+            public uint autovoice;
+            public uint autovoiceDelay;
+            public string prescanRecording;
+            public string postscanRecording;
+        }
+
+        public class CT_ReconParam
+        {
+            public string kernelName;
+            public int fov;
+            public float reconX;
+            public float reconY;
+            public float reconStartPosition;
+            public float reconEndPosition;
+            public uint startingAcquisitionNumber;
+            public uint endAcquisitionNumber;
+            public float imageThickness;
+            public float helicalReconIncrement;
+            public uint ibc;
+            public uint demotion;
+            public uint mar;
+            public int width;
+            public int level;
+            public int fullRecon;
+            public uint lisa;
+            public uint lisaWeighting;
+            public int previewRecon;
+        }
+
+        public class ScoutParam
+        {
+            public CT_ScoutParam ct_ScoutParam = new CT_ScoutParam();
+            public CT_ReconParam ct_ReconParam = new CT_ReconParam();
+        }
+
+        public class AxialScanParam
+        {
+            public CT_AxialScanParam ct_AxialScanParam = new CT_AxialScanParam();
+            public CT_ReconParam ct_ReconParam = new CT_ReconParam();
+        }
+
+        public class HelicalScanParam
+        {
+            public CT_HelicalScanParam ct_HelicalScanParam = new CT_HelicalScanParam();
+            public CT_ReconParam ct_ReconParam = new CT_ReconParam();
+        }
+
+        public ScoutParam scoutParam = new ScoutParam();
+        public AxialScanParam axialScanParam = new AxialScanParam();
+        public HelicalScanParam helicalScanParam = new HelicalScanParam();
+
+        public ObservableCollection<NovelCTSeriesInfo> Protocols { get; set; }
+    }
+
+    /// <summary>
+    /// One protocol of a CT scan plan. The JSON names of cTD, cTD2 and startModel are those of the
+    /// panel's protocol record (CDT, CDT2, StartMode), so a JSON copy between the two keeps them.
+    /// </summary>
+    public class NovelCTSeriesInfo
+    {
+        public class ClusterData
+        {
+            public uint autovoice;
+            public uint autovoiceDelay;
+            public int bolusMonitorScan;
+            public uint bowtieFilter;
+            public float clusterDelay;
+            public string clusterID;
+            public float collimatorOpening;
+            public float feed;
+            public int fullAcquisition;
+            public int gate;
+            public int injector;
+            public int intershotDelay;
+            public bool isEnabledCtrl;
+            public bool isUnScanned;
+            public uint kv;
+            public uint ma;
+            public int maModulation;
+            public uint numberOfAcquisitions;
+            public string patientID;
+            public float pitch;
+            public string postscanRecording;
+            public string prescanRecording;
+            public uint scanDirection;
+            public float scanDistance;
+            public float scanSpeed;
+            public float scanTime;
+            public string scanType;
+            public string seriesID;
+            [JsonProperty("StartMode")]
+            public int startModel;
+            public string studyID;
+            public float tablePosition;
+            public float tiltAngle;
+            public uint topoStartAngle;
+            public float topoTableSpeed;
+            public int vAFCountThreshold;
+        }
+
+        public class ReconData
+        {
+            public string clusterID;
+            public uint demotion;
+            public uint endAcquisitionNumber;
+            public int fov;
+            public int fullRecon;
+            public float helicalReconIncrement;
+            public uint ibc;
+            public string imageSeriesID;
+            public float imageThickness;
+            public bool isEnabledCtrl;
+            public bool isUnScanned;
+            public string kernelName;
+            public uint lisa;
+            public uint lisaWeighting;
+            public uint mar;
+            public string patientID;
+            public int previewRecon;
+            public double reconStartPosition;
+            public double reconEndPosition;
+            public float reconLength;
+            public float reconX;
+            public float reconY;
+            public string scanType;
+            public string seriesID;
+            public uint startingAcquisitionNumber;
+            public string studyID;
+            public int winLevel;
+            public int winWidth;
+        }
+
+        public string protocolTitle;
+        public string protocolName;
+        public string protocolType;
+        [JsonProperty("CDT")]
+        public float cTD;
+        public float dLP;
+        [JsonProperty("CDT2")]
+        public float cTD2;
+        public float dLP2;
+        public bool isPopOpen;
+        public bool isEndScan;
+        public bool isScanning;
+        public int cTScanScopeIndex;
+        public int cTScanScopeNum;
+        public ClusterData clusterData = new ClusterData();
+        public ReconData reconData = new ReconData();
+    }
+
+    /// <summary>
+    /// The CT configuration: the CT-mode and NM-mode protocol files and the pixel-data folder, read
+    /// from NovelSPECTAcqCTConfig.xml beside the program. Paths are relative to the program folder.
+    /// </summary>
+    public static class NovelSPECTAcqCTConfig
+    {
+        private static readonly XElement root = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NovelSPECTAcqCTConfig.xml")).Root;
+
+        public static readonly string cTProtocol = (string)root.Element("CTProtocol");
+
+        public static readonly string nMProtocol = (string)root.Element("NMProtocol");
+
+        public static readonly string pixelDataPath = (string)root.Element("PixelDataPath");
+    }
+
+    /// <summary>
+    /// The NM scan protocol as a whole; the CT panel only holds it for the host.
+    /// </summary>
+    public class NmScanEntireProtoParam
+    {
     }
 }

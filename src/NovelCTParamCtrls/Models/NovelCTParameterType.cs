@@ -1,7 +1,5 @@
-using MPlatform.DBDefWrap;
 using LanbeFen.NovelCTParamCtrls.Models;
 using LanbeFen.NovelCTParamCtrls.ViewModels;
-using NovelUILib.DataService;
 
 namespace LanbeFen.NovelCTParamCtrls.Models
 {

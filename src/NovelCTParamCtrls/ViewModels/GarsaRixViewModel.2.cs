@@ -22,6 +22,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
+                // The direction is chosen in the panel, which edits the data copy of the type.
+                SelectProtocolItem.ClusterData.ScanDirection = GetDataCopies(SelectProtocolItem.ProtocolType).Cluster.ScanDirection;
                 double reconStart = 0;
                 double reconEnd = 0;
                 // The stored pair may already be reversed, so take the smaller and larger ends
@@ -156,7 +158,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                 if (Protocols[i].ProtocolType.ToUpper()=="TOPO")
                                 {
                                     tempTOPO = Protocols[i];
-                                    Protocols.Remove(Protocols[i]);
+                                    Protocols.RemoveAt(i--);
                                 }
                             }
                         }
@@ -202,7 +204,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                         if (defaultProtocols[i].ProtocolType.ToUpper() == "TOPO")
                         {
                             tempTOPO = defaultProtocols[i];
-                            defaultProtocols.Remove(defaultProtocols[i]);
+                            defaultProtocols.RemoveAt(i--);
                         }
                     }
                 }

@@ -110,14 +110,16 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                                      param.Parameters.Where(p => p.Name.ToLower() == "scandirection")
                                                          .FirstOrDefault()
                                                          .Value);
-                                             // Scan length is read from the cluster but stored on
-                                             // the protocol entry itself, not on clusterData. With
-                                             // several clusters, the last one wins.
+                                             // Scan length is read from the cluster and stored on
+                                             // the protocol entry and, as the scout scan distance,
+                                             // on clusterData. With several clusters, the last one
+                                             // wins.
                                              protocol.ScanLength =
                                                  Convert.ToInt32(
                                                      param.Parameters.Where(p => p.Name.ToLower() == "scanlength")
                                                          .FirstOrDefault()
                                                          .Value);
+                                             clusterData.ScanDistance = protocol.ScanLength;
                                              // The topogram table speed and the gate are fixed
                                              // here and are not read from the protocol.
                                              clusterData.TopoTableSpeed = 100.0F;

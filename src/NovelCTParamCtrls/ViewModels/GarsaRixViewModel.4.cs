@@ -1,9 +1,11 @@
+using Newtonsoft.Json;
+using Novel.CommonUtil.Helpers;
 using NovelLogManagement;
 using NovelSPECTAcqDefine;
 using LanbeFen.NovelCTParamCtrls.DataBase;
 using LanbeFen.NovelCTParamCtrls.Models;
-using LanbeFen.NovelCTParamCtrls.Translations;
 using System;
+using System.Linq;
 using System.Xml.Serialization; 
 
 namespace LanbeFen.NovelCTParamCtrls.ViewModels
@@ -277,20 +279,20 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             SetAxialParams(novelCTScanParam);
             SetHelicalParams(novelCTScanParam);
 
-            // Protocols are only ever added here, never removed. An entry that Contains already
-            // reports as present is skipped, so repeated calls do not duplicate it. What counts as
-            // a duplicate depends on how GarsaRixs defines equality.
+            // Protocols are only ever added here, never removed. A series that a listed protocol
+            // already reads back as is skipped, so repeated calls do not duplicate it.
             if (novelCTScanParam.Protocols != null)
             {
                 GarsaRixs protocol;
                 foreach (var item in novelCTScanParam.Protocols)
                 {
-                    protocol=ConvertToGarsaRixs(item);
-                    if (!Protocols.Contains(protocol))
+                    protocol=ConvertToGarsaRixs(JsonHelper.Convert<GarsaRixs>(initProtocols.Where(p => p.ProtocolType.ToUpper() == item.protocolType.ToUpper()).FirstOrDefault()), item);
+                    if (!Protocols.Any(p => JsonConvert.SerializeObject(JsonHelper.Convert<NovelCTSeriesInfo>(p)) == JsonConvert.SerializeObject(item)))
                     {
                         Protocols.Add(protocol);
                     }
                 }
+                RefreshData();
             }
 
             return true;
@@ -302,13 +304,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         /// </summary>
         public bool GetTOPOParams(ref NovelCTScanParam novelCTScanParam)
         {
-            // scanLength is not written here, and TopoStartAngle is read from TopoProtocolData,
-            // which SetTOPOParams does not fill.
             novelCTScanParam.scoutParam.ct_ScoutParam.kv = TopoProtocolData.Kv;
             novelCTScanParam.scoutParam.ct_ScoutParam.ma = TopoProtocolData.Ma;
             novelCTScanParam.scoutParam.ct_ScoutParam.bowtieFilter = TopoProtocolData.BowtieFilter;
             novelCTScanParam.scoutParam.ct_ScoutParam.topoStartAngle = TopoProtocolData.TopoStartAngle;
             novelCTScanParam.scoutParam.ct_ScoutParam.scanDirection = TopoProtocolData.ScanDirection;
+            novelCTScanParam.scoutParam.ct_ScoutParam.scanLength = TopoProtocolData.ScanDistance;
             novelCTScanParam.scoutParam.ct_ScoutParam.startMode = TopoProtocolData.StartMode;
             novelCTScanParam.scoutParam.ct_ScoutParam.topoTableSpeed = TopoProtocolData.TopoTableSpeed;
             novelCTScanParam.scoutParam.ct_ScoutParam.gate = TopoProtocolData.Gate;
@@ -336,6 +337,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             TopoProtocolData.Kv = novelCTScanParam.scoutParam.ct_ScoutParam.kv;
             TopoProtocolData.Ma = novelCTScanParam.scoutParam.ct_ScoutParam.ma;
             TopoProtocolData.BowtieFilter = novelCTScanParam.scoutParam.ct_ScoutParam.bowtieFilter;
+            TopoProtocolData.TopoStartAngle = novelCTScanParam.scoutParam.ct_ScoutParam.topoStartAngle;
             TopoProtocolData.ScanDirection = novelCTScanParam.scoutParam.ct_ScoutParam.scanDirection;
             // The parameter set's scanLength is held in ScanDistance on the view-model side.
             TopoProtocolData.ScanDistance=novelCTScanParam.scoutParam.ct_ScoutParam.scanLength ;
@@ -364,6 +366,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             TopoProtocolData.Kv = protocols.ClusterData.Kv;
             TopoProtocolData.Ma = protocols.ClusterData.Ma;
             TopoProtocolData.BowtieFilter = protocols.ClusterData.BowtieFilter;
+            TopoProtocolData.TopoStartAngle = protocols.ClusterData.TopoStartAngle;
             TopoProtocolData.ScanDirection = protocols.ClusterData.ScanDirection;
             TopoProtocolData.ScanDistance =  protocols.ClusterData.ScanDistance ;
             TopoProtocolData.StartMode = protocols.ClusterData.StartMode;

@@ -1,29 +1,17 @@
 #define DEBUG
 
-using DevExpress.Mvvm;
 using NovelLogManagement;
 using NovelSPECTAcqDefine;
 using LanbeFen.NovelCTParamCtrls.DataBase;
 using LanbeFen.NovelCTParamCtrls.Models;
-using NovelUILib.DataDefine;
-using NovelUILib.DataService;
-using NovelUILib.UCtrl;
-using NovelUILib.WPFMessageDefine;
-using NovelUtil;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using MPlatform.DBDefWrap;
-using NovelDBDefine;
 using System.Collections.ObjectModel;
-using NovelUILib.UCtrl.Alert;
-using NovelSPECTApp.ImageProcessor;
 using NovelSPECTScanGeneralControl;
-using NovelSPECTScanVisionController.Base;
-using NovelSPECTScanImageController;
 
 namespace LanbeFen.NovelCTParamCtrls.ViewModels
 {
@@ -33,22 +21,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
     /// data models, and keeps the scan-range markers on the scout images in step with each
     /// protocol's reconstruction start and end positions.
     /// </summary>
-    [XmlRoot("NovelCTSeriesInfo")]
-    public class GarsaRixViewModel : BaseViewModel
+    public partial class GarsaRixViewModel : BaseViewModel
     {
-        /// <summary>
-        /// Cached count of the non-TOPO protocols, refreshed each time GetNoTOPOProtocolCount runs.
-        /// </summary>
-        private int noProtoclsCount;
-
-        public ObservableCollection<GarsaRixs> Protocols { get; set; }
-
-        /// <summary>
-        /// The protocol the panel is showing. UpdateSPECTScanScopePosition reads it without a null
-        /// check, so it must be set before any scope position is pushed.
-        /// </summary>
-        public GarsaRixs SelectProtocolItem { get; set; }
-
         //绘制定位像上的select  List
         public ObservableCollection<GarsaRixs> NoTOPOProtocols { get; set; }
 
@@ -473,8 +447,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         // remove CTScanScope
         private void RemoveCTScanScopeByTag(GarsaRixs CTProtocol)
         {
-            // Only the CT scout controller is updated; SPECT scouts keep their markers.
             CurrentCTScanWidget?.GetCTImagePanel().GetScoutImageController()?.RemoveCTScanScopeByTag(CTProtocol);
+            for (int j = 0; CurrentCTScanWidget != null && j < EnergySetCount; j++)
+            {
+                CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(0)?.RemoveCTScanScopeByTag(CTProtocol);
+                CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(1)?.RemoveCTScanScopeByTag(CTProtocol);
+            }
         }
         // 根据扫描参数更改扫描范围
         private void SetCTScanScopeInBedScaleByTag(GarsaRixs CTProtocol, double startPosition, double endPosition)
@@ -532,20 +510,20 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                 }
                 Debug.WriteLine("UpdateCTScanScopePosition ：Start：{0},End:{1}", CTProtocol.ReconData.ReconStartPosition, CTProtocol.ReconData.ReconEndPosition);
                 //不管hlical or axial 两个模式都切换
-                UpdateSPECTScanScopePosition(CTProtocol, s, e);
+                UpdateSPECTScanScopePosition(CTProtocol, CTProtocol.ReconData.ReconStartPosition, CTProtocol.ReconData.ReconEndPosition);
             }
         }
 
         //同步更新当前选中Protocol的重建起止位置
         public void UpdateSPECTScanScopePosition(GarsaRixs CTProtocol, double startPosition, double endPosition)
         {
-            if (!SelectProtocolItem.IsEndScan
+            if (CTProtocol == SelectProtocolItem && !SelectProtocolItem.IsEndScan
                 && SelectProtocolItem.ProtocolType.Contains("AXIAL"))
             {
                 AxialReconProtoData.ReconStartPosition = Math.Round(startPosition, 1);
                 AxialReconProtoData.ReconEndPosition = Math.Round(endPosition, 1);
             }
-            if (!SelectProtocolItem.IsEndScan
+            if (CTProtocol == SelectProtocolItem && !SelectProtocolItem.IsEndScan
                 && SelectProtocolItem.ProtocolType.Contains("HELICAL"))
             {
                 HelicalReconProtoData.ReconStartPosition = Math.Round(startPosition, 1);

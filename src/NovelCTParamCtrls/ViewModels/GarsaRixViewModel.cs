@@ -1,25 +1,14 @@
 using Novel.CommonUtil.Helpers;
-using Novel.CommonUtil.Mediator;
-using Novel.CommonUtil.Messages;
-using Novel.CommonUtil.Models;
 using NovelCT;
-using NovelLogManagement.NovelLog;
+using NovelLogManagement;
 using NovelSCRC;
 using NovelSPECTAcqDefine;
-using LanbeFen.NovelCTParamCtrls.Data;
+using LanbeFen.MainParamCtrls.Data;
 using LanbeFen.NovelCTParamCtrls.DataBase;
 using LanbeFen.NovelCTParamCtrls.Models;
-using LanbeFen.NovelCTParamCtrls.NovelCTProtocol;
+using NovelCTProtocol = LanbeFen.TelneRenParamCtrls.TelneRenProtocol;
 using LanbeFen.NovelCTParamCtrls.Views;
-using LanbeFen.Scene3D.ViewModels;
 using NovelSPECTScanGeneralControl;
-using NovelSPECTScanGeneralControl.ScanDialog;
-using NovelSPECTViewControl;
-using NovelSPECTViewControl.Dialog;
-using NovelSPECTViewControl.util;
-using NovelSPECTViewControl.Views;
-using NovelUILib.WaitAnimation;
-using NovelUILib.Window;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -418,7 +407,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                         {
                             if (Protocols[i].ProtocolType.ToUpper() == "TOPO")
                             {
-                                Protocols.Remove(Protocols[i]);
+                                Protocols.RemoveAt(i--);
                             }
                         }
                     }
@@ -495,6 +484,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
+                // The opening is chosen in the panel, which edits the axial data copy.
+                SelectProtocolItem.ClusterData.CollimatorOpening = AxialProtocolData.CollimatorOpening;
                 // Replacing the thickness list can reset the bound thickness, so the current value
                 // is saved first and written back after the lists change.
                 float oldImageThickness = SelectProtocolItem.ReconData.ImageThickness;
@@ -502,6 +493,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                 SelectProtocolItem.ClusterData.Feeds = GetFeets(SelectProtocolItem.ClusterData.CollimatorOpening);
                 // The feed defaults to the first choice from GetFeets, which equals the opening.
                 SelectProtocolItem.ClusterData.Feed = SelectProtocolItem.ClusterData.CollimatorOpening;
+                AxialProtocolData.Feed = SelectProtocolItem.ClusterData.Feed;
                 SelectProtocolItem.ReconData.ImageThickness = oldImageThickness;
                 // The scan range depends on the feed and thickness, so it is recomputed only after
                 // both have been set.
@@ -633,6 +625,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
+                SelectProtocolItem.ClusterData.CollimatorOpening = HelicalProtocolData.CollimatorOpening;
                 // As in the axial case, the thickness is kept across the list swap.
                 float oldImageThickness = SelectProtocolItem.ReconData.ImageThickness;
                 SelectProtocolItem.ReconData.HelicalScanThickness = GetHelicalImageThiness(SelectProtocolItem.ClusterData.CollimatorOpening);
@@ -643,10 +636,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
+                SelectProtocolItem.ReconData.ImageThickness = HelicalReconProtoData.ImageThickness;
                 SelectProtocolItem.ReconData.InterlamellarSpacings = GetHelicalInterlamellarSpacing(SelectProtocolItem.ReconData.ImageThickness);
                 // The increment starts at the thickness itself, which is the first entry of the
                 // new spacing list.
                 SelectProtocolItem.ReconData.HelicalReconIncrement = SelectProtocolItem.ReconData.ImageThickness;
+                HelicalReconProtoData.HelicalReconIncrement = SelectProtocolItem.ReconData.HelicalReconIncrement;
             }
         }
 

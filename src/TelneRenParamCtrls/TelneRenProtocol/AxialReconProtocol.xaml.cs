@@ -1,9 +1,10 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LanbeFen.TelneRenParamCtrls.DataBase;
+using LanbeFen.NovelCTParamCtrls.DataBase;
 using LanbeFen.TelneRenParamCtrls.Interface;
-using LanbeFen.TelneRenParamCtrls.ViewModels;
+using LanbeFen.NovelCTParamCtrls.ViewModels;
 
 namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
 {
@@ -25,13 +26,15 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
         /// <summary>
         /// 获取或设置覆盖数据源
         /// </summary>
-        public TelneRenReconDataBase ReconDataSource { get; set; }
+        public NovelCTReconDataBase ReconDataSource { get; set; }
         #endregion
 
         public AxialReconProtocol()
         {
             InitializeComponent();
-            
+            // The number fields cannot be bound; what the user enters is written to the data source.
+            winWidth.ChangeValue = value => ReconDataSource.WinWidth = (int)value;
+            winLevel.ChangeValue = value => ReconDataSource.WinLevel = (int)value;
         }
 
         #region 私有Funcs
@@ -58,9 +61,13 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
 
         #region 实现接口
 
+        /// <summary>
+        /// Shows the data source's values in the number fields.
+        /// </summary>
         public void GetDataSource()
         {
-            
+            winWidth.NumTextValue = ReconDataSource.WinWidth;
+            winLevel.NumTextValue = ReconDataSource.WinLevel;
         }
 
         #endregion
@@ -94,6 +101,22 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
             {
                 (DataContext as GarsaRixViewModel).CalcScanPositionCommand.Execute(null);
             }
+        }
+
+        /// <summary>
+        /// A new slice thickness moves the recon range by its half-slice margins.
+        /// </summary>
+        private void ImageThickness_Changed(object sender, EventArgs e)
+        {
+            ((GarsaRixViewModel)DataContext).UpdateReconPositionCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// A recon range typed in moves the protocol's scan-range markers.
+        /// </summary>
+        private void ReconRange_Changed(object sender, RoutedEventArgs e)
+        {
+            ((GarsaRixViewModel)DataContext).UpdateCTScopePositionCommand.Execute(null);
         }
 
         

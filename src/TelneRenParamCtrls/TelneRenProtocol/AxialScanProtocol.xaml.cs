@@ -1,7 +1,9 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LanbeFen.TelneRenParamCtrls.DataBase;
+using LanbeFen.NovelCTParamCtrls.DataBase;
+using LanbeFen.NovelCTParamCtrls.ViewModels;
 using LanbeFen.TelneRenParamCtrls.Interface;
 
 namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
@@ -24,13 +26,17 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
         /// <summary>
         /// 获取或设置覆盖数据源
         /// </summary>
-        public TelneRenClusterDataBase ClusterDataSource { get; set; }
+        public NovelCTClusterDataBase ClusterDataSource { get; set; }
         #endregion
 
         public AxialScanProtocol()
         {
             InitializeComponent();
-            
+            // The number fields cannot be bound; what the user enters is written to the data source.
+            cbmA.ChangeValue = value => ClusterDataSource.Ma = (uint)Math.Max(0, value);
+            cbdelay.ChangeValue = value => ClusterDataSource.ClusterDelay = (float)value;
+            cbtiltAngle.ChangeValue = value => ClusterDataSource.TiltAngle = (float)value;
+            cbAcquisitions.ChangeValue = value => ClusterDataSource.NumberOfAcquisitions = (uint)Math.Max(0, value);
         }
 
         #region 私有Funcs
@@ -42,9 +48,37 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
             
         }
 
+        /// <summary>
+        /// Shows the data source's values in the number fields.
+        /// </summary>
         public void GetDataSource()
         {
-            
+            cbmA.NumTextValue = ClusterDataSource.Ma;
+            cbdelay.NumTextValue = ClusterDataSource.ClusterDelay;
+            cbtiltAngle.NumTextValue = ClusterDataSource.TiltAngle;
+            cbAcquisitions.NumTextValue = ClusterDataSource.NumberOfAcquisitions;
+        }
+
+        /// <summary>
+        /// A new collimator opening gives new feed and thickness choices, a new recon range and a
+        /// new number of acquisitions.
+        /// </summary>
+        private void Collimator_Changed(object sender, EventArgs e)
+        {
+            GarsaRixViewModel viewModel = (GarsaRixViewModel)DataContext;
+            viewModel.ChangeCollimatorOpeningCommand.Execute(null);
+            viewModel.CalcNumberOfAcqCommand.Execute(null);
+            GetDataSource();
+        }
+
+        private void ScanDirection_Changed(object sender, EventArgs e)
+        {
+            ((GarsaRixViewModel)DataContext).ChangeScanOrientationCommand.Execute(null);
+        }
+
+        private void ScanSpeed_Changed(object sender, EventArgs e)
+        {
+            ((GarsaRixViewModel)DataContext).ChangeScanSpeedCommand.Execute(null);
         }
 
 
