@@ -9,6 +9,7 @@ using LanbeFen.MainParamCtrls.ViewModels;
 using LanbeFen.NovelCTParamCtrls.Controls;
 using LanbeFen.Other;
 using LanbeFen.QCCtrls;
+using LanbeFen.QCCtrls.UniformityCorrectionCtrls;
 using Newtonsoft.Json;
 using NovelSPECTAcqDefine;
 using NovelSPECTScanGeneralControl;
@@ -61,6 +62,8 @@ namespace ScanConsoleExample
             Add(gating = new GatingParamControl(scanType), host);
             Add(other = new OtherControl(scanType), host);
             Add(qc = new QCGeneralCtrl(scanType), host);
+            Add(new UniformityCtrl(), host);
+            Add(new UniformityCorrect(), host);
             mainScanType = scanType;
             if (MainStopCriteria(scanType) != null)
             {
@@ -77,6 +80,9 @@ namespace ScanConsoleExample
             ct.NovelCTProtocol.InitCTProtocol(true, ctParam);
             ct.NovelCTProtocol.SetProtocolParams(ref ctParam);
             ct.NovelCTProtocol.SetParams(ctParam);
+            // The console's scan view of a SPECT scan with one energy set gets the protocols' markers.
+            ct.NovelCTProtocol.EnergySetCount = 1;
+            ct.NovelCTProtocol.InitCTScanScope(new NovelSPECTScanWidget(false, 1));
 
             TextBox result = new TextBox { IsReadOnly = true, TextWrapping = TextWrapping.Wrap };
             Button read = new Button { Content = "GetParams", Margin = new Thickness(5) };

@@ -323,8 +323,10 @@ namespace LanbeFen.GatingParamCtrls
                 novelGatedParam.nMsPerImage = Convert.ToInt32(txtScanTime.Text);
             }
             
-            // When auto tracking is off, both flags and intervals keep their incoming values. They
-            // are not cleared.
+            // When auto tracking is off, both flags are cleared; the intervals keep their incoming
+            // values.
+            novelGatedParam.bBmpAutoUpdateByPeak = false;
+            novelGatedParam.bBpmAutoUpdate = false;
             if (this.AutoTrack.IsChecked == true)
             {
                 // .Value throws if IsChecked is null, which can happen only if a radio button is

@@ -664,6 +664,11 @@ namespace LanbeFen.Other
                 SetBedNumber(novelTomoScanStopCriteria.nNumberOfFOV_WB);
                 SettoomScanDirection(novelTomoScanStopCriteria.strScanDirection);
                 SetOverlappingRange(novelTomoScanStopCriteria.nOverlapPixels4FOVs);
+                // The same overlap fires no SelectionChanged, so the loaded overlap is sent here.
+                if (ParamControlEventHandle != null)
+                {
+                    ParamControlEventHandle.OnParamChanged(this, "OverlappingRange", GetOverlappingRange());
+                }
                 ret = true;
             }
             catch (Exception ex)
@@ -878,16 +883,9 @@ namespace LanbeFen.Other
             double vTest_CustomTableHeight_highvalue = double.Parse(NovelMedicalPlatformConfig.Instance().GetAttributeValue(@"SystemConfig\ScanConfig\TableHeight", "MaxValue"));
             try
             {
-                // A value within the inclusive range is reported; anything else is replaced by a
-                // bound and the user is warned.
-                if (TextBox_CustomTableHeight.Text != "" && (vTest_CustomTableHeight_lowvalue <= double.Parse(TextBox_CustomTableHeight.Text) && double.Parse(TextBox_CustomTableHeight.Text) <= vTest_CustomTableHeight_highvalue))
-                {
-                    if (ParamControlEventHandle != null)
-                    {
-                        ParamControlEventHandle.OnParamChanged(this, "TableHeight", TextBox_CustomTableHeight.Text);
-                    }
-                }
-                else
+                // A value out of range is replaced by a bound and the user is warned; the text
+                // left in the box is reported below in every case.
+                if (!(TextBox_CustomTableHeight.Text != "" && (vTest_CustomTableHeight_lowvalue <= double.Parse(TextBox_CustomTableHeight.Text) && double.Parse(TextBox_CustomTableHeight.Text) <= vTest_CustomTableHeight_highvalue)))
                 {
                     // Values below the minimum snap to it; empty text or values above the maximum
                     // snap to the maximum.
@@ -907,6 +905,10 @@ namespace LanbeFen.Other
                 // Text that fails to parse is reset to the minimum.
                 TextBox_CustomTableHeight.Text = vTest_CustomTableHeight_lowvalue.ToString();
                 MessageBox.Show("请输入规范床高");
+            }
+            if (ParamControlEventHandle != null)
+            {
+                ParamControlEventHandle.OnParamChanged(this, "TableHeight", TextBox_CustomTableHeight.Text);
             }
         }
         public class DZoom_list

@@ -476,9 +476,13 @@ namespace LanbeFen.QCCtrls
                 if (DetInfo.eDetectorIndex == NovelDetectorImaging.NovelDetectorIndex.NDI_First_Detector)
                 {
                     chk_DetOne.IsChecked = DetInfo.bDetectorUsed;
+                    otherControl.TextBox_detector1.Text = DetInfo.strDetViewID;
                 }
                 else if(DetInfo.eDetectorIndex == NovelDetectorImaging.NovelDetectorIndex.NDI_Second_Detector)
+                {
                     chk_DetTwo.IsChecked = DetInfo.bDetectorUsed;
+                    otherControl.TextBox_detector2.Text = DetInfo.strDetViewID;
+                }
             }
 
             // This selects the rotation entry whose text matches, such as 90.0 giving "90".
