@@ -394,6 +394,8 @@ namespace NovelSPECTAcqDefine
         }
 
         public List<DynamicPhase> vecPhases = new List<DynamicPhase>();
+        public bool bCTEnable;
+        public string strCTProtocol;
     }
 
     public class NovelWholeBodyScanStopCriteria
@@ -411,6 +413,8 @@ namespace NovelSPECTAcqDefine
         public int nScanTimeStepWB;
         /// <summary>Table speed times 10.</summary>
         public int nTableScanSpeedWB;
+        public bool bCTEnable;
+        public string strCTProtocol;
     }
 
     public class NovelGatedTomoScanStopCriteria : NovelTomoScanStopCriteria

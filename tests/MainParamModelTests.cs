@@ -109,17 +109,23 @@ namespace LanbeFen.Tests
         }
 
         [Fact]
-        public void GatedTomoStopsByBeats()
+        public void GatedTomoBeatsStopRoundTripsThroughTheModel()
         {
-            AcqStopConditionTGModel model = new AcqStopConditionTGModel { StepStopMode = AcqStopConditionTGModel.TOMOStepStopMode.IsByBeats, KBeatsPerAngle = 30, AcqFrameAngle = 3 };
             NovelScanLocationParam location = new NovelScanLocationParam();
             NovelDetectorImaging detector = new NovelDetectorImaging();
+            NovelGatedTomoScanStopCriteria saved = new NovelGatedTomoScanStopCriteria
+            {
+                dStepAngle = 3, eTomoScanMode = NovelTomoScanStopCriteria.TomoScanMode.ImageBased, bStopByAcceptedBeats = true, nStopByAcceptedBeatsPerImage = 25
+            };
+            AcqStopConditionTGModel model = new AcqStopConditionTGModel();
+            model.SetParams(location, detector, saved);
+
             NovelGatedTomoScanStopCriteria read = new NovelGatedTomoScanStopCriteria();
             model.GetParams(ref location, ref detector, ref read);
 
             Assert.True(read.bStopByAcceptedBeats);
             Assert.False(read.bStopOnTime);
-            Assert.Equal(30, read.nStopByAcceptedBeatsPerImage);
+            Assert.Equal(25, read.nStopByAcceptedBeatsPerImage);
         }
 
         [Fact]

@@ -171,7 +171,11 @@ namespace LanbeFen.MainParamCtrls
                         {
                             novelSPECTAcqConfigItems.Add(item);
                         }
+                        // The new list clears the combo box's choice, which writes null into
+                        // PatientPosition; the chosen position is written back after it.
+                        string patientPosition = AcqMain.AcqPositionModel.PatientPosition;
                         AcqMain.AcqPositionModel.PatientPositionsDataSource = novelSPECTAcqConfigItems;
+                        AcqMain.AcqPositionModel.PatientPosition = patientPosition;
 
                         if (paramData!=null)
                         {

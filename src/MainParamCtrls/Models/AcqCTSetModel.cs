@@ -1,9 +1,9 @@
-using NovelSPECTAcqDefine;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using NovelSPECTAcqDefine;
+
     /// <summary>
-    /// The CT section of the tomo scan types: whether a CT scan is added, and its protocol.
+    /// The CT section: whether a CT scan is added, and its protocol.
     /// </summary>
     public class AcqCTSetModel : BaseViewModel
     {
@@ -44,6 +44,23 @@ namespace LanbeFen.MainParamCtrls.Models
         {
             this.CTEnable = tomoScanStopCriteria.bCTEnable;
             this.CTProtocol = tomoScanStopCriteria.strCTProtocol;
+            return true;
+        }
+
+        /// <summary>
+        /// The CT tick and protocol fields of the whole-body and dynamic criteria.
+        /// </summary>
+        public bool GetParams(ref bool bCTEnable, ref string strCTProtocol)
+        {
+            bCTEnable = this.CTEnable;
+            strCTProtocol = this.CTProtocol;
+            return true;
+        }
+
+        public bool SetParams(bool bCTEnable, string strCTProtocol)
+        {
+            this.CTEnable = bCTEnable;
+            this.CTProtocol = strCTProtocol;
             return true;
         }
     }

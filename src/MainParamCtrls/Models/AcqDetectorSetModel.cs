@@ -1,12 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Windows;
-using LanbeFen.MainParamCtrls.Data;
-using NovelSPECTAcqDefine;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using LanbeFen.MainParamCtrls.Data;
+    using NovelSPECTAcqDefine;
+
     /// <summary>
     /// The detector section: which of the two detectors acquire, the energy session and the
     /// acquisition matrix.

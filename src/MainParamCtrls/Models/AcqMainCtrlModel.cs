@@ -1,7 +1,7 @@
-using System.Windows;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using System.Windows;
+
     /// <summary>
     /// Which sections and parts of the main acquisition panel are shown for the scan type.
     /// </summary>

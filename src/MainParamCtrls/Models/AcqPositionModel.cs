@@ -1,11 +1,11 @@
-using System.Collections.ObjectModel;
-using System.Windows;
-using LanbeFen.MainParamCtrls.Utils.NovelRules;
-using NovelSPECTAcqDefine;
-using NovelSPECTViewControl;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using LanbeFen.MainParamCtrls.Utils.NovelRules;
+    using NovelSPECTAcqDefine;
+    using NovelSPECTViewControl;
+
     /// <summary>
     /// The position section: patient position, the table range and the bed layout that the other
     /// panel announces. The table side view is handed this model as its event handler.

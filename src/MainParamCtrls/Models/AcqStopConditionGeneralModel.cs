@@ -1,11 +1,11 @@
-using System;
-using System.Collections.ObjectModel;
-using System.Linq;
-using LanbeFen.MainParamCtrls.Data;
-using NovelSPECTAcqDefine;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using LanbeFen.MainParamCtrls.Data;
+    using NovelSPECTAcqDefine;
+
     /// <summary>
     /// The static and gated planar stop condition: stop on time, on counts or on accepted beats,
     /// converted to and from the device stop criteria.

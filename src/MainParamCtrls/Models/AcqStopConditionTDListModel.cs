@@ -1,9 +1,9 @@
-using System;
-using System.Collections.ObjectModel;
-using NovelSPECTAcqDefine;
-
 namespace LanbeFen.MainParamCtrls.Models
 {
+    using System;
+    using System.Collections.ObjectModel;
+    using NovelSPECTAcqDefine;
+
     /// <summary>
     /// The phase rows of a dynamic scan, converted to and from the device's phases (seconds in
     /// the rows, milliseconds in the device criteria).

@@ -458,6 +458,9 @@ namespace LanbeFen.MainParamCtrls.Models
                 if (detectorImageParam != null && !string.IsNullOrEmpty(detectorImageParam.strEnergySession))
                 {
                     EnergySession session = NovelSPECTAcqConfig.Instance.GetEnergySession(detectorImageParam.strEnergySession);
+                    // The choice is taken before the list is rebuilt, as clearing the list the combo
+                    // box shows writes null into EnergcyPresets.
+                    string energcyPresetsTemp = EnergcyPresets;
                     energySets.Clear();
 
                     foreach (EnergySet set in session.vecEnergySets)
@@ -469,10 +472,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                     // The chosen preset is kept when the session holds it; otherwise the first set
                     // of the session is taken.
-                    if (!energySets.Any(set => set.strEnergySetName == EnergcyPresets))
-                    {
-                        EnergcyPresets = energySets[0].strEnergySetName;
-                    }
+                    EnergcyPresets = energySets.Any(set => set.strEnergySetName == energcyPresetsTemp) ? energcyPresetsTemp : energySets[0].strEnergySetName;
                 }
 
                 if (StopMode == TOMOStopMode.IsStep)
@@ -568,10 +568,12 @@ namespace LanbeFen.MainParamCtrls.Models
                     }
                     else
                     {
-                        // Stop By Count
-                        StepStopMode = gatedTomoScanStopCriteria.bStopByCounts ? TOMOStepStopMode.IsByCount : TOMOStepStopMode.IsByTime;
+                        // Stop By Count or Beats
+                        StepStopMode = gatedTomoScanStopCriteria.bStopByCounts ? TOMOStepStopMode.IsByCount : gatedTomoScanStopCriteria.bStopByAcceptedBeats ? TOMOStepStopMode.IsByBeats : TOMOStepStopMode.IsByTime;
 
                         KCountsPerAngle = gatedTomoScanStopCriteria.nKCountsPerAngle;
+
+                        KBeatsPerAngle = gatedTomoScanStopCriteria.nStopByAcceptedBeatsPerImage;
 
                         Detector = Convert.ToInt32(gatedTomoScanStopCriteria.eReachOnDetector).ToString();
                     }

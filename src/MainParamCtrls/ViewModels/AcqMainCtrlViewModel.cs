@@ -344,6 +344,16 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     this.MainCtrlModel.StopConditionGeneralVisibility = Visibility.Visible;
                     this.StopConditionGeneralModel = new AcqStopConditionGeneralModel();
                     break;
+                case NovelScanType.SPECT_AC:
+                case NovelScanType.SPECT_TR:
+                case NovelScanType.SPECT_CD:
+                case NovelScanType.SPECT_CS:
+                case NovelScanType.SPECT_Cone:
+                case NovelScanType.Imager:
+                case NovelScanType.SPECT_BrainAC:
+                    // AcqMainCtrl shows the CT section for these types.
+                    this.AcqCTSet = new AcqCTSetModel();
+                    break;
                 default:
                     break;
             }
@@ -396,6 +406,8 @@ namespace LanbeFen.MainParamCtrls.ViewModels
         {
             this.GetParams(ref locationScanParam, ref detectorImageParam);
             this.StopConditionTDViewModel.AcqStopCondition.GetParams(ref dynamicScanStopCriteria);
+            // AcqCTSet exists only for the types that show the CT section.
+            this.AcqCTSet?.GetParams(ref dynamicScanStopCriteria.bCTEnable, ref dynamicScanStopCriteria.strCTProtocol);
 
             return true;
         }
@@ -405,6 +417,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
         {
             this.GetParams(ref locationScanParam, ref detectorImageParam);
             this.StopConditionWholeModel.GetParams(ref wholeBodyScanStopCriteria);
+            this.AcqCTSet?.GetParams(ref wholeBodyScanStopCriteria.bCTEnable, ref wholeBodyScanStopCriteria.strCTProtocol);
 
             return true;
         }
@@ -434,6 +447,8 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                 // and tomo CountsReachOnDetectorType enums keeping matching numeric members.
                 gatedTomoScanStopCriteria.eReachOnDetector = (NovelTomoScanStopCriteria.CountsReachOnDetectorType)
                     Convert.ToInt32(criteria.generalStopCriteria.eReachOnDetector);
+                gatedTomoScanStopCriteria.bStopByAcceptedBeats = StopConditionGeneralModel.IsStopByBeats;
+                gatedTomoScanStopCriteria.nStopByAcceptedBeatsPerImage = StopConditionGeneralModel.KBeats;
             }
             else
             {
@@ -540,6 +555,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                 this.StopConditionTDViewModel.AcqStopCondition.SetParams(dynamicScanStopCriteria);
                 this.StopConditionTDViewModel.DataSource = this.StopConditionTDViewModel.AcqStopCondition.GetData();
             }
+            this.AcqCTSet?.SetParams(dynamicScanStopCriteria.bCTEnable, dynamicScanStopCriteria.strCTProtocol);
 
             return true;
         }
@@ -549,6 +565,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
         {
             this.SetParams(locationScanParam, detectorImageParam);
             this.StopConditionWholeModel.SetParams(wholeBodyScanStopCriteria);
+            this.AcqCTSet?.SetParams(wholeBodyScanStopCriteria.bCTEnable, wholeBodyScanStopCriteria.strCTProtocol);
 
             return true;
         }
@@ -582,11 +599,14 @@ namespace LanbeFen.MainParamCtrls.ViewModels
                     Convert.ToInt32(gatedTomoScanStopCriteria.eReachOnDetector);
 
                  StopConditionGeneralModel.SetParams(criteria, detectorImageParam);
+                 StopConditionGeneralModel.IsStopByBeats = gatedTomoScanStopCriteria.bStopByAcceptedBeats;
+                 StopConditionGeneralModel.KBeats = gatedTomoScanStopCriteria.nStopByAcceptedBeatsPerImage;
 
             }
             else
             {
                 StopConditionTGModel.SetParams(locationScanParam, detectorImageParam, gatedTomoScanStopCriteria);
+                this.CalcPerDetectorAngle();
             }
             this.AcqCTSet.SetParams(gatedTomoScanStopCriteria);
             return true;
@@ -790,9 +810,12 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             {
                 return;
             }
-            // Replacing AcqTotalAnglesSource can change or reset the selected total angle. The
-            // value is saved here and written back after the new list is in place.
+            // Replacing the angle lists clears the combo boxes' choices, which write null into the
+            // bound angles. The angles are saved here and written back after the new lists are in
+            // place.
             double tagTotalAngles = this.StopConditionTGModel.AcqTotalAngles;
+            double tagStartAngle = this.StopConditionTGModel.AcqStartAngle;
+            double tagFrameAngle = this.StopConditionTGModel.AcqFrameAngle;
             // The start-angle list depends on both the orbit mode and the rotation direction. For
             // any other detector mode, the existing sources are left unchanged.
             if (CurrentDetectorMode == NovelScanLocationParam.GantryDetectorMode.IMAGING_180_ANGLE_ORBIT)
@@ -881,8 +904,10 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             // The saved total angle is restored before the per-detector angle and the frame-angle
             // list are derived from it.
             this.StopConditionTGModel.AcqTotalAngles = tagTotalAngles;
+            this.StopConditionTGModel.AcqStartAngle = tagStartAngle;
             CalcPerDetectorAngle();
             CalcFrameAngleSource();
+            this.StopConditionTGModel.AcqFrameAngle = tagFrameAngle;
         }
 
         private void DateUnitSelectedChanged()
