@@ -22,8 +22,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
-                // The direction is chosen in the panel, which edits the data copy of the type.
-                SelectProtocolItem.ClusterData.ScanDirection = GetDataCopies(SelectProtocolItem.ProtocolType).Cluster.ScanDirection;
                 double reconStart = 0;
                 double reconEnd = 0;
                 // The stored pair may already be reversed, so take the smaller and larger ends
@@ -81,6 +79,11 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
 
             HelicalProtocolData = new NovelHelicalProtocolData();
             HelicalReconProtoData = new NovelHelicalReconProtoData();
+            // What a sub-panel edits in a holder is brought into the selected protocol.
+            foreach (NovelCTDataBase copy in new NovelCTDataBase[] { TopoProtocolData, TopoReconProtoData, AxialProtocolData, AxialReconProtoData, HelicalProtocolData, HelicalReconProtoData })
+            {
+                copy.PropertyChanged += OnDataCopyChanged;
+            }
             garsaRixs = new ObservableCollection<GarsaRixs>();
             AddCommand = new RelayCommandExc(OnAddProtocolCtrl);
             RemoveCommand = new RelayCommandExc(OnRemoveCtrl);

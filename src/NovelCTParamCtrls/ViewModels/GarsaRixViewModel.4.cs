@@ -41,10 +41,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                         scanParam.scoutParam.ct_ScoutParam.bowtieFilter = protocol.ClusterData.BowtieFilter;
                         scanParam.scoutParam.ct_ScoutParam.topoStartAngle = protocol.ClusterData.TopoStartAngle;
                         scanParam.scoutParam.ct_ScoutParam.scanDirection = protocol.ClusterData.ScanDirection;
-                        // Scout scan length comes from the protocol itself, not from ClusterData.
-                        // The reverse mapping in SetTOPOParams stores it in ClusterData-style
-                        // ScanDistance instead.
-                        scanParam.scoutParam.ct_ScoutParam.scanLength = protocol.ScanLength;
+                        // Scout scan length is held in ClusterData's ScanDistance, which the scan
+                        // panel edits.
+                        scanParam.scoutParam.ct_ScoutParam.scanLength = protocol.ClusterData.ScanDistance;
                         scanParam.scoutParam.ct_ScoutParam.startMode = protocol.ClusterData.StartMode;
                         scanParam.scoutParam.ct_ScoutParam.topoTableSpeed = protocol.ClusterData.TopoTableSpeed;
                         scanParam.scoutParam.ct_ScoutParam.gate = protocol.ClusterData.Gate;
@@ -275,9 +274,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         public bool SetParams(NovelCTScanParam novelCTScanParam)
         {
             this.CTParam = novelCTScanParam;
+            // The sections fill the data copies only; the selected protocol keeps its own values.
+            fillingCopies = true;
             SetTOPOParams(novelCTScanParam);
             SetAxialParams(novelCTScanParam);
             SetHelicalParams(novelCTScanParam);
+            fillingCopies = false;
 
             // Protocols are only ever added here, never removed. A series that a listed protocol
             // already reads back as is skipped, so repeated calls do not duplicate it.

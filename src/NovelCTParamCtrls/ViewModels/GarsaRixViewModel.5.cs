@@ -412,19 +412,24 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         }
         /// <summary>
         /// Stores the index returned by the CT scout controller as the protocol's scope number,
-        /// then mirrors the scope onto both scout controllers of SPECT panel 0. Positions are
-        /// passed in stored order and not sorted.
+        /// then mirrors the scope onto both scout controllers of every SPECT panel below
+        /// EnergySetCount. Positions are passed in ascending order, as CreateCTScanScope does.
         /// </summary>
         private void InsertCTScanScope(GarsaRixs protocols)
         {
             //更新CT
             if (CurrentCTScanWidget != null && CurrentCTScanWidget.GetCTImagePanel() != null)
             {
+                double s = Math.Min(protocols.ReconData.ReconStartPosition, protocols.ReconData.ReconEndPosition);
+                double e = Math.Max(protocols.ReconData.ReconStartPosition, protocols.ReconData.ReconEndPosition);
                 //创建新的CTcan()外部更新Protocols之前调用.protocols.CTScanScopeNum 默认0；
-                protocols.CTScanScopeNum = CurrentCTScanWidget.GetCTImagePanel().GetScoutImageController().CreateCTScanScope(protocols, protocols.ReconData.ReconStartPosition, protocols.ReconData.ReconEndPosition);
+                protocols.CTScanScopeNum = CurrentCTScanWidget.GetCTImagePanel().GetScoutImageController().CreateCTScanScope(protocols, s, e);
                 //NM/MPH模式下，更新SPECT定位像TAG
-                CurrentCTScanWidget.GetSPECTScanImagePanelAt(0)?.GetScoutImageController(0)?.CreateCTScanScope(protocols, protocols.ReconData.ReconStartPosition, protocols.ReconData.ReconEndPosition);
-                CurrentCTScanWidget.GetSPECTScanImagePanelAt(0)?.GetScoutImageController(1)?.CreateCTScanScope(protocols, protocols.ReconData.ReconStartPosition, protocols.ReconData.ReconEndPosition);
+                for (int j = 0; j < EnergySetCount; j++)
+                {
+                    CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(0)?.CreateCTScanScope(protocols, s, e);
+                    CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(1)?.CreateCTScanScope(protocols, s, e);
+                }
             }
         }
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -95,6 +96,24 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                 default:
                     return (null, null);
             }
+        }
+
+        /// <summary>
+        /// True while the data copies are filled on selection or from SetParams; what that puts into
+        /// them is not brought into the protocol.
+        /// </summary>
+        private bool fillingCopies;
+
+        /// <summary>
+        /// Brings a value edited in a sub-panel into the selected protocol: a change of the scan or
+        /// recon data copy of its type is set on its ClusterData or ReconData under the same name.
+        /// </summary>
+        private void OnDataCopyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var copies = fillingCopies || SelectProtocolItem == null ? (null, null) : GetDataCopies(SelectProtocolItem.ProtocolType);
+            NovelCTDataBase protocolData = sender == copies.Cluster ? SelectProtocolItem.ClusterData : sender == copies.Recon ? SelectProtocolItem.ReconData : null;
+            var property = protocolData?.GetType().GetProperty(e.PropertyName);
+            property?.SetValue(protocolData, property.GetValue(sender));
         }
 
         /// <summary>
@@ -202,8 +221,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         }
 
         /// <summary>
-        /// Takes the slice thickness chosen in the recon panel into the selected protocol and, when
-        /// it changed, recomputes the recon range, whose half-slice margins depend on it.
+        /// When the slice thickness chosen in the recon panel changed, recomputes the recon range,
+        /// whose half-slice margins depend on it.
         /// </summary>
         private void UpdateReconPositionByImageThickness()
         {
@@ -215,15 +234,14 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             newImageThickness = reconCopy.ImageThickness;
             if (newImageThickness != oldImageThickness)
             {
-                SelectProtocolItem.ReconData.ImageThickness = reconCopy.ImageThickness;
                 oldImageThickness = newImageThickness;
                 CalcScanPosition();
             }
         }
 
         /// <summary>
-        /// Takes the recon range shown in the recon panel into the selected protocol and moves the
-        /// protocol's markers on the CT scout and the SPECT scouts to it.
+        /// Moves the selected protocol's markers on the CT scout and the SPECT scouts to the recon
+        /// range shown in the recon panel.
         /// </summary>
         private void UpdateCTScopePosition()
         {
@@ -232,8 +250,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             {
                 return;
             }
-            SelectProtocolItem.ReconData.ReconStartPosition = reconCopy.ReconStartPosition;
-            SelectProtocolItem.ReconData.ReconEndPosition = reconCopy.ReconEndPosition;
             double start = Math.Min(reconCopy.ReconStartPosition, reconCopy.ReconEndPosition);
             double end = Math.Max(reconCopy.ReconStartPosition, reconCopy.ReconEndPosition);
             SetCTScanScopeInBedScaleByTag(SelectProtocolItem, start, end);

@@ -77,7 +77,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         private GarsaRixs selectProtocolItem;
         /// <summary>
         /// Every assignment runs the change, selection and unscanned-state updates, even when the
-        /// same item is set again.
+        /// same item is set again. What they put into the data copies stays out of the protocol.
         /// </summary>
         public GarsaRixs SelectProtocolItem
         {
@@ -86,11 +86,13 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             {
                 selectProtocolItem = value;
                 IsSelectProtocol = true;
+                fillingCopies = true;
                 ChangeProtocol(selectProtocolItem);
                 SelectProtocolItemChanged(selectProtocolItem);
                 // With a null selection, null is passed as the type.
                 UpdateUnScanedSate(selectProtocolItem?.ProtocolType.ToUpper());
                 OnPropertyChanged("SelectProtocolItem");
+                fillingCopies = false;
             }
         }
 
@@ -484,8 +486,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
-                // The opening is chosen in the panel, which edits the axial data copy.
-                SelectProtocolItem.ClusterData.CollimatorOpening = AxialProtocolData.CollimatorOpening;
                 // Replacing the thickness list can reset the bound thickness, so the current value
                 // is saved first and written back after the lists change.
                 float oldImageThickness = SelectProtocolItem.ReconData.ImageThickness;
@@ -625,7 +625,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
-                SelectProtocolItem.ClusterData.CollimatorOpening = HelicalProtocolData.CollimatorOpening;
                 // As in the axial case, the thickness is kept across the list swap.
                 float oldImageThickness = SelectProtocolItem.ReconData.ImageThickness;
                 SelectProtocolItem.ReconData.HelicalScanThickness = GetHelicalImageThiness(SelectProtocolItem.ClusterData.CollimatorOpening);
@@ -636,7 +635,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         {
             if (SelectProtocolItem != null)
             {
-                SelectProtocolItem.ReconData.ImageThickness = HelicalReconProtoData.ImageThickness;
                 SelectProtocolItem.ReconData.InterlamellarSpacings = GetHelicalInterlamellarSpacing(SelectProtocolItem.ReconData.ImageThickness);
                 // The increment starts at the thickness itself, which is the first entry of the
                 // new spacing list.

@@ -112,10 +112,12 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
         }
 
         /// <summary>
-        /// A recon range typed in moves the protocol's scan-range markers.
+        /// A recon range typed in moves the protocol's scan-range markers. The box's field is
+        /// updated first, so the value typed is used whichever LostFocus handler runs first.
         /// </summary>
         private void ReconRange_Changed(object sender, RoutedEventArgs e)
         {
+            ((TextBox)sender).GetBindingExpression(TextBox.TextProperty).UpdateSource();
             ((GarsaRixViewModel)DataContext).UpdateCTScopePositionCommand.Execute(null);
         }
 

@@ -9,16 +9,38 @@ using LanbeFen.TelneRenParamCtrls.Interface;
 namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
 {
     /// <summary>
-    /// The helical recon panel; its fields are bound to the view model's HelicalReconProtoData.
+    /// HelicalReconProtocol.xaml 的交互逻辑
     /// </summary>
+    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class HelicalReconProtocol : UserControl, ITelneRenReconProtocol
     {
+        #region 常量成员
+        #endregion
+
+        #region 变量成员
+
+        #endregion
+
+        #region 属性成员
+
+        /// <summary>
+        /// 获取或设置覆盖数据源
+        /// </summary>
         public NovelCTReconDataBase ReconDataSource { get; set; }
+        #endregion
 
         public HelicalReconProtocol()
         {
             InitializeComponent();
         }
+
+        #region 私有Funcs
+        #endregion
+
+        #region 事件触发
+        #endregion
+
+        #region 实现接口
 
         /// <summary>
         /// Nothing to read: every field is bound to the data source.
@@ -26,6 +48,11 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
         public void GetDataSource()
         {
         }
+
+        #endregion
+
+        #region 重载函数
+        #endregion
 
         private void txtDestination_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -45,10 +72,12 @@ namespace LanbeFen.TelneRenParamCtrls.TelneRenProtocol
         }
 
         /// <summary>
-        /// A recon range typed in moves the protocol's scan-range markers.
+        /// A recon range typed in moves the protocol's scan-range markers. The box's field is
+        /// updated first, so the value typed is used whichever LostFocus handler runs first.
         /// </summary>
         private void ReconRange_Changed(object sender, RoutedEventArgs e)
         {
+            ((TextBox)sender).GetBindingExpression(TextBox.TextProperty).UpdateSource();
             ((GarsaRixViewModel)DataContext).UpdateCTScopePositionCommand.Execute(null);
         }
     }
