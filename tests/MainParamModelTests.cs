@@ -149,6 +149,16 @@ namespace LanbeFen.Tests
             general.UpdateDetectorDataSource(-1);
             Assert.Equal("", tomo.Detector);
             Assert.Equal("", general.Detector);
+
+            // A stop by time is still read with no detector chosen.
+            NovelScanLocationParam location = new NovelScanLocationParam();
+            NovelDetectorImaging detector = new NovelDetectorImaging();
+            NovelTomoScanStopCriteria tomoRead = new NovelTomoScanStopCriteria();
+            NovelStaticScanStopCriteria generalRead = new NovelStaticScanStopCriteria();
+            tomo.GetParams(ref location, ref detector, ref tomoRead);
+            general.GetParams(ref generalRead, ref detector);
+            Assert.True(tomoRead.bStopOnTime);
+            Assert.True(generalRead.bStopOnTime);
         }
 
         [Fact]

@@ -184,13 +184,21 @@ namespace LanbeFen.MainParamCtrls
                     dataModel.PositionNum = StopCondition.Items.Count + 1;
                 }
                 dataModel.LengthPerFrame = LengthPerFrame;
-                dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
-                dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
-                dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
-                dataModel.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
-                // The total time comes from the read-only text block that ChangeUnint fills; if it
-                // is still empty, the conversion throws.
-                dataModel.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                try
+                {
+                    dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
+                    dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
+                    dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
+                    dataModel.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
+                    // The total time comes from the read-only text block that ChangeUnint fills; a
+                    // box that is empty or not a number is reported and no row is added.
+                    dataModel.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+                {
+                    MessageBox.Show("请输入有效的数字！", "提示");
+                    return;
+                }
                 ObservableCollection<AcqStopConditionTDModel> data = (ObservableCollection<AcqStopConditionTDModel>)StopCondition.ItemsSource;
                 // The row is added only when the grid is bound to an ObservableCollection;
                 // otherwise nothing is stored but the boxes are still cleared.
@@ -244,11 +252,19 @@ namespace LanbeFen.MainParamCtrls
                 // and row 2 selected, it goes in at index 1.
                 dataModel.PositionNum = selectData.PositionNum - 1;
                 dataModel.LengthPerFrame = LengthPerFrame;
-                dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
-                dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
-                dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
-                dataModel.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
-                dataModel.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                try
+                {
+                    dataModel.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
+                    dataModel.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
+                    dataModel.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
+                    dataModel.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
+                    dataModel.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+                {
+                    MessageBox.Show("请输入有效的数字！", "提示");
+                    return;
+                }
                 data.Insert(dataModel.PositionNum, dataModel);
                 // After any insert, delete or move, every phase is renumbered from 1 so
                 // PositionNum always matches list order.
@@ -326,11 +342,19 @@ namespace LanbeFen.MainParamCtrls
                 {
                     selectData.PositionNum = selectData.PositionNum;
                     selectData.LengthPerFrame = LengthPerFrame;
-                    selectData.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
-                    selectData.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
-                    selectData.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
-                    selectData.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
-                    selectData.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                    try
+                    {
+                        selectData.TotalFrame = Convert.ToInt32(txtTotalFrame.Text);
+                        selectData.DelayOfStart = Convert.ToDecimal(txtDelayOfStart.Text);
+                        selectData.DelayOfFrame = Convert.ToDecimal(txtDelayOfFrame.Text);
+                        selectData.SuspendFromStart = Convert.ToBoolean(cbxSuspendFromStart.IsChecked);
+                        selectData.TotalTimesOfPosition = Convert.ToDecimal(txtTotalTimesOfPosition.Text);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+                    {
+                        MessageBox.Show("请输入有效的数字！", "提示");
+                        return;
+                    }
                 }
             }
 
@@ -415,6 +439,9 @@ namespace LanbeFen.MainParamCtrls
             }
             catch (Exception ex)
             {
+                // A frame length that is not a number leaves no total, so Add, Insert and Update
+                // report it instead of using the last valid length.
+                txtTotalTimesOfPosition.Text = "";
                 NovelLogManagement.NovelLog.WriteLog(NovelLogManagement.Log4NetLevel.Error, "NovelMedicalStation", "TxtLengthPerFrame_TextChanged", "STxtLengthPerFrame_TextChanged catche ex: {0}.", ex.Message);
             }
         }

@@ -129,7 +129,11 @@ namespace LanbeFen.MainParamCtrls.Models
             staticScanStopCriteria.nTotalTime = Convert.ToInt32(totalTime);
             staticScanStopCriteria.nTotalKCounts = this.TotalKCounts;
             staticScanStopCriteria.strReachOnEnergySet = this.EnergcyPresets;
-            staticScanStopCriteria.eReachOnDetector = (NovelStaticScanStopCriteria.CountsReachOnDetectorType)Convert.ToInt32(this.Detector);
+            // With no detector used the choice is empty and the saved detector is kept.
+            if (!string.IsNullOrEmpty(this.Detector))
+            {
+                staticScanStopCriteria.eReachOnDetector = (NovelStaticScanStopCriteria.CountsReachOnDetectorType)Convert.ToInt32(this.Detector);
+            }
             return true;
         }
 

@@ -308,9 +308,12 @@ namespace LanbeFen.MainParamCtrls.Models
 
                 tomoScanStopCriteria.nKCountsPerAngle = KCountsPerAngle;
 
-                // Detector holds the numeric enum value as text, so an empty or non-numeric string
-                // throws here.
-                tomoScanStopCriteria.eReachOnDetector = (NovelTomoScanStopCriteria.CountsReachOnDetectorType)Convert.ToInt32(this.Detector);
+                // Detector holds the numeric enum value as text; only a stop by counts reads it, so
+                // a stop by time needs no detector chosen.
+                if (StepStopMode == TOMOStepStopMode.IsByCount)
+                {
+                    tomoScanStopCriteria.eReachOnDetector = (NovelTomoScanStopCriteria.CountsReachOnDetectorType)Convert.ToInt32(this.Detector);
+                }
             }
             else
             {

@@ -937,10 +937,11 @@ namespace LanbeFen.MainParamCtrls.ViewModels
             {
                 if (this.AcqDetectorSet.Detector1 && this.AcqDetectorSet.Detector2)
                 {
-                    // Whether one or both detectors are selected, the absolute total angle is
-                    // shown with a degree sign. For example, -180 is shown as "180°". With no
-                    // detector selected, the previous text is kept.
-                    this.StopConditionTGModel.PerDetectorAngle = Math.Abs(this.StopConditionTGModel.AcqTotalAngles) + "°";
+                    // Two detectors share the total angle, so each turns through half of it; one
+                    // detector turns through all of it. The absolute value is shown with a degree
+                    // sign: -180 is "90°" with both. With no detector selected, the previous text
+                    // is kept.
+                    this.StopConditionTGModel.PerDetectorAngle = Math.Abs(this.StopConditionTGModel.AcqTotalAngles) / 2 + "°";
                 }
                 else if (this.AcqDetectorSet.Detector1 || this.AcqDetectorSet.Detector2)
                 {
