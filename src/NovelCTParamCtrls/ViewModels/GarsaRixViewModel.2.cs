@@ -243,9 +243,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         private void AddControl<T>(T ctrl, TabItem tabItem) where T : FrameworkElement
         {
             // The outgoing content loses its DataContext before it is replaced.
-            if (tabItem.Content != null)
+            if (tabItem.Content is FrameworkElement content)
             {
-                RemoveControl(tabItem);
+                RemoveControl(content);
             }
             tabItem.Content = ctrl;
         }
@@ -254,7 +254,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         /// 删除控件
         /// </summary>
         /// <param name="control"></param>
-        private void RemoveControl(Control control)
+        private void RemoveControl(FrameworkElement control)
         {
             control.DataContext = null;
         }

@@ -73,15 +73,13 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                                           .FirstOrDefault()
                                                           .Value);
                                              clusterData.ScanType = series.ScanType;
-                                             // The patient, study and series IDs are timestamps.
-                                             // The "hh" specifier is the 12-hour clock with no
-                                             // AM/PM marker, so 09:15:30 and 21:15:30 on the same
-                                             // day give the same ID, for example 20240101091530.
-                                             // Entries built within the same second also share
-                                             // IDs.
-                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             // The patient, study and series IDs are timestamps on
+                                             // the 24-hour clock, so 21:15:30 gives, for example,
+                                             // 20240101211530. Entries built within the same second
+                                             // share IDs.
+                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              // Every series uses cluster ID "0001", because one
                                              // cluster object is built per series.
                                              clusterData.ClusterID = "0001";
@@ -180,7 +178,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                              // after the cluster loop, so it can differ from
                                              // SeriesID if the clock passes a second boundary in
                                              // between.
-                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              reconData.KernelName =
                                                  param.Parameters.Where(p => p.Name.ToLower() == "kernelname")
                                                      .FirstOrDefault()
@@ -206,9 +204,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                          series.Clusters.ForEach(param =>
                                          {
                                              clusterData.ScanType = series.ScanType;
-                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              clusterData.ClusterID = "0001";
                                              clusterData.Kv =
                                                  Convert.ToUInt32(
@@ -334,7 +332,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                              reconData.StudyID = clusterData.StudyID;
                                              reconData.SeriesID = clusterData.SeriesID;
                                              reconData.ClusterID = clusterData.ClusterID;
-                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              protocol.ReconName =
                                                  param.Parameters.Where(p => p.Name.ToLower() == "reconname")
                                                      .FirstOrDefault()
@@ -462,15 +460,15 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                                          }
                                                          else
                                                          {
-                                                             // Here start is above end. For example, position 500
-                                                             // and thickness 5 give start 502.5 and end 497.5.
-                                                             // The recon length does not enter this branch.
+                                                             // Here start is above end. For example, position 500,
+                                                             // length 100 and thickness 5 give start 502.5 and end
+                                                             // 397.5.
                                                              reconData.ReconStartPosition = Convert.ToSingle(
                                                                  Math.Round(
                                                                      clusterData.TablePosition +
                                                                      reconData.ImageThickness/2, 1));
                                                              reconData.ReconEndPosition =
-                                                                 clusterData.TablePosition -
+                                                                 clusterData.TablePosition - reconData.ReconLength -
                                                                  Convert.ToSingle(
                                                                      Math.Round(reconData.ImageThickness/2, 1));
                                                          }
@@ -525,9 +523,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                          series.Clusters.ForEach(param =>
                                          {
                                              clusterData.ScanType = series.ScanType;
-                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddhhmmss");
-                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             clusterData.PatientID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.StudyID = DateTime.Now.ToString("yyyyMMddHHmmss");
+                                             clusterData.SeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              clusterData.ClusterID = "0001";
                                              clusterData.Kv =
                                                  Convert.ToUInt32(
@@ -628,7 +626,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                                              reconData.StudyID = clusterData.StudyID;
                                              reconData.SeriesID = clusterData.SeriesID;
                                              reconData.ClusterID = clusterData.ClusterID;
-                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddhhmmss");
+                                             reconData.ImageSeriesID = DateTime.Now.ToString("yyyyMMddHHmmss");
                                              protocol.ReconName =
                                                  param.Parameters.Where(p => p.Name.ToLower() == "reconname")
                                                      .FirstOrDefault()

@@ -49,15 +49,11 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                         scanParam.scoutParam.ct_ScoutParam.gate = protocol.ClusterData.Gate;
                         scanParam.scoutParam.ct_ScoutParam.autovoice = protocol.ClusterData.Autovoice;
                         scanParam.scoutParam.ct_ScoutParam.autovoiceDelay = protocol.ClusterData.AutovoiceDelay;
-                        // The chained assignment also sets the protocol's own PrescanRecording to
-                        // an empty string. Running this method therefore changes the protocol
-                        // records as well as scanParam.
+                        // The protocol's pre- and post-scan recordings are copied as they are.
                         scanParam.scoutParam.ct_ScoutParam.prescanRecording
-                            = protocol.ClusterData.PrescanRecording = "";
-                        // Same as above for the post-scan recording: both the scout parameter and
-                        // the protocol's ClusterData end up with an empty string.
+                            = protocol.ClusterData.PrescanRecording;
                         scanParam.scoutParam.ct_ScoutParam.postscanRecording
-                            = protocol.ClusterData.PostscanRecording = "";
+                            = protocol.ClusterData.PostscanRecording;
                         scanParam.scoutParam.ct_ReconParam.kernelName = protocol.ReconData.KernelName;
                         // The stored position is cast down to float, the type the reconstruction
                         // parameter uses. Precision beyond float is dropped.

@@ -347,8 +347,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         /// </summary>
         private bool CreateCTScanScope()
         {
-            // b1 and b2 hold only the result from the last panel and protocol; earlier failures
-            // are overwritten.
+            // b1 and b2 stay true once any panel and protocol has accepted a scope on the first
+            // or second controller.
             bool b1 = false;
             bool b2 = false;
             bool b = false;
@@ -359,10 +359,13 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                 //NM/MPH模式先移除SelectWin,下面重新创建，防止NM->MPH重叠
                 CurrentCTScanWidget.GetCTImagePanel()?.GetScoutImageController()?.RemoveAllCTScanScope();
                 //NM/MPH模式init CT定位像上的tag;先removeall避免重叠
-                CurrentCTScanWidget.GetSPECTScanImagePanelAt(0)?.GetScoutImageController(0)?.RemoveAllCTScanScope();
-                // Only panel 0 is cleared, while the loop below draws on panels 0 to
-                // EnergySetCount-1.
-                CurrentCTScanWidget.GetSPECTScanImagePanelAt(0)?.GetScoutImageController(1)?.RemoveAllCTScanScope();
+                // Panel 0 and every panel the loop below draws on (0 to EnergySetCount-1) are
+                // cleared.
+                for (int j = 0; j < Math.Max(1, EnergySetCount); j++)
+                {
+                    CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(0)?.RemoveAllCTScanScope();
+                    CurrentCTScanWidget.GetSPECTScanImagePanelAt(j)?.GetScoutImageController(1)?.RemoveAllCTScanScope();
+                }
                 if (NoTOPOProtocols != null && CurrentCTScanWidget != null)
                 {
                     double ls, le;
@@ -380,12 +383,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                             {
                                 // Debug output only; it compiles away unless DEBUG is defined.
                                 Debug.WriteLine("NMModeCreateStart：{0},End:{1},NM{2}", ls, le, 1);
-                                b1 = CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(0).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
+                                b1 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(0).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
                             }
                             if (CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1) != null)
                             {
                                 Debug.WriteLine("NMModeCreateStart：{0},End:{1},NM{2}", ls, NoTOPOProtocols[i].ReconData.ReconEndPosition, 2);
-                                b2 = CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
+                                b2 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
                             }
                         }
                     }
