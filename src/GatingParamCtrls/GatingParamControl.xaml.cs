@@ -282,8 +282,8 @@ namespace LanbeFen.GatingParamCtrls
             NovelGatedParam.AvgBeatWindow avgBeatWindow = new NovelGatedParam.AvgBeatWindow();
             avgBeatWindow.bUsed = true;
             avgBeatWindow.nIndex = 1;
-            // Convert.ToInt32 throws if a value is not numeric. Text fields below are skipped when
-            // empty, but these two are not.
+            // These two are numbers already. Text fields below are skipped when they hold no whole
+            // number, so the incoming value is kept.
             avgBeatWindow.nAvgBpm = Convert.ToInt32(AvgHR.NumTextValue);
             avgBeatWindow.nAcceptedWindow = Convert.ToInt32(nAccepted.NumTextValue);
             novelGatedParam.vecBpmWin.Clear();
@@ -318,9 +318,10 @@ namespace LanbeFen.GatingParamCtrls
                     }
 
             }
-            if (txtScanTime.Text != "")
+            int value;
+            if (int.TryParse(txtScanTime.Text, out value))
             {
-                novelGatedParam.nMsPerImage = Convert.ToInt32(txtScanTime.Text);
+                novelGatedParam.nMsPerImage = value;
             }
             
             // When auto tracking is off, both flags are cleared; the intervals keep their incoming
@@ -333,26 +334,26 @@ namespace LanbeFen.GatingParamCtrls
                 // made three-state.
                 novelGatedParam.bBmpAutoUpdateByPeak = this.PeakTrack.IsChecked.Value;
                 novelGatedParam.bBpmAutoUpdate = this.HeartRate.IsChecked.Value;
-                if (txtHeartRate.Text != "")
+                if (int.TryParse(txtHeartRate.Text, out value))
                 {
-                    novelGatedParam.nBpmUpdateInterval = Convert.ToInt32(txtHeartRate.Text);
+                    novelGatedParam.nBpmUpdateInterval = value;
                 }
-                if (txtPeakTrack.Text != "")
+                if (int.TryParse(txtPeakTrack.Text, out value))
                 {
-                    novelGatedParam.nBpmUpdateIntervalByPeak = Convert.ToInt32(txtPeakTrack.Text);
+                    novelGatedParam.nBpmUpdateIntervalByPeak = value;
                 }
             }
 
             if (this.PVCDelete.IsChecked == true)
             {
                 novelGatedParam.bPVC_Rejection = true;
-                if (txtPvcDelete.Text != "")
+                if (int.TryParse(txtPvcDelete.Text, out value))
                 {
-                    novelGatedParam.nPVC_ThresholdWithBeatPerMs = Convert.ToInt32(txtPvcDelete.Text);
+                    novelGatedParam.nPVC_ThresholdWithBeatPerMs = value;
                 }
-                if (txtPvcValue.Text != "")
+                if (int.TryParse(txtPvcValue.Text, out value))
                 {
-                    novelGatedParam.nPVC_ThresholdWithMsPerBeat = Convert.ToInt32(txtPvcValue.Text);
+                    novelGatedParam.nPVC_ThresholdWithMsPerBeat = value;
                 }
             }
             else

@@ -138,9 +138,6 @@ namespace LanbeFen.Other
             if (scanType == NovelScanType.NovelScanSPECTMPH)
             {
                 ProbeMode = NovelSPECTAcqConfig.Instance.GetMPHSTATIC_DetectorModes();
-                // This runs before the combo has any items, so the selected index has nothing to
-                // select at this point.
-                ComboBox_eDetectorMode.SelectedIndex = 0;
             }
             if (scanType == NovelScanType.NovelScanTomoGatedSPECT)
             {
@@ -158,6 +155,11 @@ namespace LanbeFen.Other
                 // it straight to GantryDetectorMode, so IDs must be boxed values of that enum.
                 item.Tag = ProbeMode[i].ID;
                 this.ComboBox_eDetectorMode.Items.Add(item);
+            }
+            // The multi-pinhole type starts on its first detector mode, once the items are there.
+            if (scanType == NovelScanType.NovelScanSPECTMPH)
+            {
+                ComboBox_eDetectorMode.SelectedIndex = 0;
             }
             // Init fills the other combo boxes after the detector modes, then the control becomes
             // its own DataContext.
@@ -291,9 +293,8 @@ namespace LanbeFen.Other
 
         public NovelScanLocationParam.GantryDetectorMode GetTheProber2()
         {
-            // This reads the Tag of the detector 2 box, not its Text; SetTheProber2 writes Text,
-            // so the two do not round-trip.
-            NovelScanLocationParam.GantryDetectorMode vDetectorMode_eDetectorIndex = (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector2.Tag.ToString());
+            // Reads the Text that SetTheProber2 writes, as GetTheProber1 does for detector 1.
+            NovelScanLocationParam.GantryDetectorMode vDetectorMode_eDetectorIndex = (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector2.Text.ToString());
             return vDetectorMode_eDetectorIndex;
         }
 

@@ -24,7 +24,7 @@ namespace LanbeFen.QCCtrls
 
         /// <summary>
         /// Each list class below pairs the text shown in a combo box (Disc) with the value returned
-        /// by SelectedValue (ID).
+        /// by SelectedValue (ID); the zoom box returns Disc, the zoom factor itself.
         /// </summary>
         public class DZoomList
         {
@@ -164,8 +164,8 @@ namespace LanbeFen.QCCtrls
             cbx_Matrix.SelectedValuePath = "ID";
             cbx_Matrix.SelectedIndex = 0;
 
-            // SelectedValuePath is ID, not Disc, so GetParams stores the index. For example,
-            // picking "1.5" writes dZoom = 2.
+            // SelectedValuePath is Disc, so GetParams stores the zoom factor. For example,
+            // picking "1.5" writes dZoom = 1.5.
             List<DZoomList> dZoomList = new List<DZoomList>();
             dZoomList.Add(new DZoomList { Disc = "1", ID = 0 });
             dZoomList.Add(new DZoomList { Disc = "1.25", ID = 1 });
@@ -178,7 +178,7 @@ namespace LanbeFen.QCCtrls
             dZoomList.Add(new DZoomList { Disc = "5", ID = 8 });
             cbx_dZoom.ItemsSource = dZoomList;
             cbx_dZoom.DisplayMemberPath = "Disc";
-            cbx_dZoom.SelectedValuePath = "ID";
+            cbx_dZoom.SelectedValuePath = "Disc";
             cbx_dZoom.SelectedIndex = 0;
 
             List<FovList> fovList = new List<FovList>();
@@ -298,9 +298,8 @@ namespace LanbeFen.QCCtrls
         }
 
         /// <summary>
-        /// Needs non-empty numeric pan text and a selected energy session, energy set, detector
-        /// mode and detector condition. Otherwise the conversions or casts throw before the method
-        /// returns.
+        /// Needs a selected energy session, energy set, detector mode and detector condition.
+        /// Otherwise the casts throw before the method returns.
         /// </summary>
         public bool GetParams(ref NovelSPECTAcqDefine.NovelScanLocationParam locationScanParam,
             ref NovelSPECTAcqDefine.NovelDetectorImaging detectorImageParam,
@@ -309,16 +308,18 @@ namespace LanbeFen.QCCtrls
         {
             staticStopCriteria.bStopByCounts = Convert.ToBoolean(rbt_StopByCounts.IsChecked);
             staticStopCriteria.bStopOnTime = Convert.ToBoolean(rbt_StopOnTime.IsChecked);
-            if (!string.IsNullOrEmpty(txt_StopOnTime.Text))
+            // Text that holds no whole number leaves the incoming value.
+            int value;
+            if (int.TryParse(txt_StopOnTime.Text, out value))
             {
                 // The text is minutes and the result is milliseconds. For example, "5" gives
                 // 300000. A value of 0 gives 0 on either branch.
-                staticStopCriteria.nTotalTime = Convert.ToInt32(txt_StopOnTime.Text).Equals(0) ? Convert.ToInt32(txt_StopOnTime.Text) * 1000 : Convert.ToInt32(txt_StopOnTime.Text) * 60 * 1000;
+                staticStopCriteria.nTotalTime = value.Equals(0) ? value * 1000 : value * 60 * 1000;
             }
-            if (!string.IsNullOrEmpty(txt_StopByCounts.Text))
+            if (int.TryParse(txt_StopByCounts.Text, out value))
             {
                 // The typed value is stored as is, in thousands of counts.
-                staticStopCriteria.nTotalKCounts = Convert.ToInt32(txt_StopByCounts.Text);
+                staticStopCriteria.nTotalKCounts = value;
             }
             // Always 2, whichever detector boxes are checked; the checkboxes set only
             // bDetectorUsed.
@@ -376,10 +377,16 @@ namespace LanbeFen.QCCtrls
             }
             detectorImageParam.vecSingleDetectorInfo.Add(two);
 
-            detectorImageParam.dPanX = Convert.ToInt32(txt_DPanX.Text);
-            detectorImageParam.dPanY = Convert.ToInt32(txt_DPanY.Text);
+            if (int.TryParse(txt_DPanX.Text, out value))
+            {
+                detectorImageParam.dPanX = value;
+            }
+            if (int.TryParse(txt_DPanY.Text, out value))
+            {
+                detectorImageParam.dPanY = value;
+            }
 
-            detectorImageParam.dZoom = Convert.ToInt32(cbx_dZoom.SelectedValue);
+            detectorImageParam.dZoom = Convert.ToSingle(cbx_dZoom.SelectedValue);
 
             // Reads the displayed text, such as "2400*1920", giving nMatrixX = 2400 and nMatrixY =
             // 1920. Text without '*' leaves the old values.
@@ -489,8 +496,8 @@ namespace LanbeFen.QCCtrls
             cbx_Rotation.Text = locationScanParam.dStartingAngle.ToString();
             txt_DPanX.Text = detectorImageParam.dPanX.ToString();
             txt_DPanY.Text = detectorImageParam.dPanY.ToString();
-            // Matched against ID, so a saved dZoom of 2 selects "1.5".
-            cbx_dZoom.SelectedValue = detectorImageParam.dZoom;
+            // Matched against Disc, so a saved dZoom of 1.5 selects "1.5".
+            cbx_dZoom.SelectedValue = detectorImageParam.dZoom.ToString();
             // The rebuilt "X*Y" text must equal an entry's Disc to select it.
             cbx_Matrix.Text = detectorImageParam.nMatrixX.ToString() + "*" + detectorImageParam.nMatrixY.ToString();
             cbx_Fov.Text = detectorImageParam.dMaskFovX.ToString() + "*" + detectorImageParam.dMaskFovY.ToString();
