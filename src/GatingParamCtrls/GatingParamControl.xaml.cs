@@ -20,8 +20,8 @@ namespace LanbeFen.GatingParamCtrls
         /// </summary>
         private List<ScanNumber> _scanNumbers;
         private ScanNumber _scanNumber;
-        private List<ScanNumber> _edatescanNumbers;
-        private ScanNumber _edatescanNumber;
+        private List<ScanNumber> _scanTypeNumbers;
+        private ScanNumber _scanTypeNumber;
         /// <summary>
         /// scanType is not read here. Init must run after InitializeComponent because it moves the
         /// named panels that InitializeComponent creates.
@@ -53,22 +53,22 @@ namespace LanbeFen.GatingParamCtrls
             set { _scanNumber = value; }
         }
 
-        public List<ScanNumber> EdatescanNumbers
+        public List<ScanNumber> ScanTypeNumbers
         {
-            get { return _edatescanNumbers; }
+            get { return _scanTypeNumbers; }
             set
             {
-                if (!_edatescanNumbers.Equals(value))
+                if (!_scanTypeNumbers.Equals(value))
                 {
-                    _edatescanNumbers = value;
+                    _scanTypeNumbers = value;
                 }
             }
         }
 
-        public ScanNumber EdatescanNumber
+        public ScanNumber ScanTypeNumber
         {
-            get { return _edatescanNumber; }
-            set { _edatescanNumber = value; }
+            get { return _scanTypeNumber; }
+            set { _scanTypeNumber = value; }
         }
         private void BandingScan()
         {
@@ -104,7 +104,7 @@ namespace LanbeFen.GatingParamCtrls
         {
             // Id and list position must match the GatedTimeFrameType enum order, because SetParams
             // casts the enum to SelectedIndex and GetParams switches on the index.
-            _edatescanNumbers = new List<ScanNumber>()
+            _scanTypeNumbers = new List<ScanNumber>()
             {
                 new ScanNumber{Id=0,Code="GTFT_1_3_2_3",Desc="前1/3后2/3"},
                 new ScanNumber{Id=1,Code="GTFT_1_0",Desc="前1后0"},
@@ -113,9 +113,9 @@ namespace LanbeFen.GatingParamCtrls
                 new ScanNumber{Id=4,Code="GTFT_2_3_1_3",Desc="前2/3后1/3"}
                
             };
-            _edatescanNumber = new ScanNumber();
+            _scanTypeNumber = new ScanNumber();
 
-            ScanTypeCombobox.ItemsSource = EdatescanNumbers;
+            ScanTypeCombobox.ItemsSource = ScanTypeNumbers;
         }
 
         public void Init()
@@ -128,7 +128,7 @@ namespace LanbeFen.GatingParamCtrls
             this.ScanSetting.Children.Remove(DoorSet);
             this.ScanSetting.Children.Remove(HeartSet);
             this.ScanSetting.Children.Remove(PvcSetting);
-            this.ScanSetting.Children.Remove(JempInfo);
+            this.ScanSetting.Children.Remove(HeartInfo);
             #endregion
 
             #region 门控信息
@@ -153,8 +153,8 @@ namespace LanbeFen.GatingParamCtrls
             #endregion
 
             #region 心跳信息
-            this.ScanSetting.UnregisterName("JempInfo");
-            NovelUILib.NovelSetScanPanel t4 = new NovelUILib.NovelSetScanPanel("心跳信息", JempInfo);
+            this.ScanSetting.UnregisterName("HeartInfo");
+            NovelUILib.NovelSetScanPanel t4 = new NovelUILib.NovelSetScanPanel("心跳信息", HeartInfo);
             this.ScanSetting.Children.Add(t4);
             #endregion
 

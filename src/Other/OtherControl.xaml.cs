@@ -79,21 +79,21 @@ namespace LanbeFen.Other
             InitializeComponent();
             _ScanType = scanType;
             //通过代码添加组件
-            ScanSetting.Children.Remove(autoStart_wp);
-            ScanSetting.Children.Remove(startOperatorSet_wp);
-            ScanSetting.Children.Remove(drugInfo_wp);
-            ScanSetting.Children.Remove(scanPart_wp);
-            var npanel1 = new NovelUILib.NovelSetScanPanel("位置信息", autoStart_wp);
+            ScanSetting.Children.Remove(position_wp);
+            ScanSetting.Children.Remove(detectorSet_wp);
+            ScanSetting.Children.Remove(tableHeight_wp);
+            ScanSetting.Children.Remove(bedSet_wp);
+            var npanel1 = new NovelUILib.NovelSetScanPanel("位置信息", position_wp);
             ScanSetting.Children.Add(npanel1);
             //自动检查整个流程需重新添加名称
-            ScanSetting.UnregisterName("drugInfo_wp");
-            ScanSetting.UnregisterName("startOperatorSet_wp");
+            ScanSetting.UnregisterName("tableHeight_wp");
+            ScanSetting.UnregisterName("detectorSet_wp");
 
-            var npanel2 = new NovelUILib.NovelSetScanPanel("探头设置", startOperatorSet_wp);
+            var npanel2 = new NovelUILib.NovelSetScanPanel("探头设置", detectorSet_wp);
             ScanSetting.Children.Add(npanel2);
             //自动检查整个流程需重新添加名称
-            ScanSetting.UnregisterName("autoStart_wp");
-            var npanel3 = new NovelUILib.NovelSetScanPanel("床高度设置", drugInfo_wp);
+            ScanSetting.UnregisterName("position_wp");
+            var npanel3 = new NovelUILib.NovelSetScanPanel("床高度设置", tableHeight_wp);
             ScanSetting.Children.Add(npanel3);
             // Tomographic scans hide the start angle, and GetParams skips writing dStartingAngle
             // for the same scan type so the existing value is kept.
@@ -101,11 +101,11 @@ namespace LanbeFen.Other
             {
                 Angle.Visibility = Visibility.Collapsed;
                 ComboBox_dStartingAngle.Visibility = Visibility.Collapsed;
-                DegreesCelsius.Visibility = Visibility.Collapsed;
+                AngleUnit.Visibility = Visibility.Collapsed;
                 //通过代码添加组件
                 //自动检查整个流程需重新添加名称
-                ScanSetting.UnregisterName("scanPart_wp");
-                var npanel4 = new NovelUILib.NovelSetScanPanel("床位设置", scanPart_wp);
+                ScanSetting.UnregisterName("bedSet_wp");
+                var npanel4 = new NovelUILib.NovelSetScanPanel("床位设置", bedSet_wp);
                 ScanSetting.Children.Add(npanel4);
             }
 
@@ -506,7 +506,7 @@ namespace LanbeFen.Other
 
         public string GetScanDirection()
         {
-            // Returns the displayed text of the direction combo; SettoomScanDirection writes that
+            // Returns the displayed text of the direction combo; SetTomoScanDirection writes that
             // same text, so the tomo settings round-trip by name rather than by ID.
             string vScanLocationParam_pScanDirection = ComboBox_ScanDirection.Text;
             return vScanLocationParam_pScanDirection;
@@ -534,7 +534,7 @@ namespace LanbeFen.Other
                 }
             }
         }
-        public void SettoomScanDirection(string strScanDirection)
+        public void SetTomoScanDirection(string strScanDirection)
         {
             this.ComboBox_ScanDirection.Text = strScanDirection;
         }
@@ -663,7 +663,7 @@ namespace LanbeFen.Other
             try
             {
                 SetBedNumber(novelTomoScanStopCriteria.nNumberOfFOV_WB);
-                SettoomScanDirection(novelTomoScanStopCriteria.strScanDirection);
+                SetTomoScanDirection(novelTomoScanStopCriteria.strScanDirection);
                 SetOverlappingRange(novelTomoScanStopCriteria.nOverlapPixels4FOVs);
                 // The same overlap fires no SelectionChanged, so the loaded overlap is sent here.
                 if (ParamControlEventHandle != null)

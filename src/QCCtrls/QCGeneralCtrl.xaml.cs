@@ -245,8 +245,8 @@ namespace LanbeFen.QCCtrls
                 // Tag holds the mode ID, which is cast to GantryDetectorMode when reading and when
                 // matching saved parameters.
                 combBoxItem.Tag = detectorModes[i].ID;
-                cbx_StartPosition.Items.Add(combBoxItem);
-                cbx_StartPosition.SelectedIndex = 0;
+                cbx_DetectorMode.Items.Add(combBoxItem);
+                cbx_DetectorMode.SelectedIndex = 0;
             }
         }
 
@@ -338,7 +338,7 @@ namespace LanbeFen.QCCtrls
                 detectorImageParam.strCollName = pCollimator.strCollName;
             }
 
-            ComboBoxItem comSel1 = cbx_StartPosition.SelectedItem as ComboBoxItem;
+            ComboBoxItem comSel1 = cbx_DetectorMode.SelectedItem as ComboBoxItem;
             locationScanParam.eDetectorMode = (NovelScanLocationParam.GantryDetectorMode)comSel1.Tag;
             //探头条件
             staticStopCriteria.eReachOnDetector = (NovelStaticScanStopCriteria.CountsReachOnDetectorType)cbx_Reached.SelectedValue;
@@ -467,13 +467,13 @@ namespace LanbeFen.QCCtrls
                 }
             }
 
-            foreach (ComboBoxItem cbi in cbx_StartPosition.Items)
+            foreach (ComboBoxItem cbi in cbx_DetectorMode.Items)
             {
 
                 // The cast works because Tag was filled from the config item ID.
                 if ((NovelScanLocationParam.GantryDetectorMode)(cbi.Tag) == locationScanParam.eDetectorMode)
                 {
-                    cbx_StartPosition.SelectedItem = cbi;
+                    cbx_DetectorMode.SelectedItem = cbi;
                     break;
                 }
             }

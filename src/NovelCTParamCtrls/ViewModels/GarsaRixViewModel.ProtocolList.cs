@@ -262,28 +262,28 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
         /// <summary>
         /// Swaps the scan and reconstruction panels to the pair for the protocol type.
         /// </summary>
-        private void ChangeProtocol(GarsaRixs garsaRixs)
+        private void ChangeProtocol(GarsaRixs protocol)
         {
-            if (garsaRixs != null)
+            if (protocol != null)
             {
                 // Temporary data is taken before the panels are bound.
-                GetTempData(garsaRixs);
-                switch (garsaRixs.ProtocolType.ToUpper())
+                GetTempData(protocol);
+                switch (protocol.ProtocolType.ToUpper())
                 {
                     case "TOPO":
                         ClusterCtrl = topoScanProtocol;
                         ReconCtrl = topoReconProtocol;
-                        ProtocolData(ClusterCtrl, ReconCtrl, garsaRixs);
+                        ProtocolData(ClusterCtrl, ReconCtrl, protocol);
                         break;
                     case "AXIAL":
                         ClusterCtrl = axialScanProtocol;
                         ReconCtrl = axialReconProtocol;
-                        ProtocolData(ClusterCtrl, ReconCtrl, garsaRixs);
+                        ProtocolData(ClusterCtrl, ReconCtrl, protocol);
                         break;
                     case "HELICAL":
                         ClusterCtrl = helScanProtocol;
                         ReconCtrl = heliReconProtocol;
-                        ProtocolData(ClusterCtrl, ReconCtrl, garsaRixs);
+                        ProtocolData(ClusterCtrl, ReconCtrl, protocol);
                         break;
                     // An unknown type leaves the previous panels in place.
                     default:
