@@ -220,7 +220,6 @@ namespace LanbeFen.GatingParamCtrls
         {
             // Always returns true. A frame count with no matching Code leaves the combo box on its
             // previous choice.
-            bool isTrue = false;
             ScanCombobox.SelectedValue = novelGatedParam.nImagesPerCycle.ToString();
             ScanTypeCombobox.SelectedIndex = (int)novelGatedParam.eTimeFramtType;
             this.txtScanTime.Text = novelGatedParam.nMsPerImage.ToString();
@@ -257,8 +256,7 @@ namespace LanbeFen.GatingParamCtrls
                 txtPvcDelete.Text = novelGatedParam.nPVC_ThresholdWithBeatPerMs.ToString();
                 txtPvcValue.Text = novelGatedParam.nPVC_ThresholdWithMsPerBeat.ToString();
             }
-            isTrue = true;
-            return isTrue;
+            return true;
         }
 
         /// <summary>
@@ -293,7 +291,7 @@ namespace LanbeFen.GatingParamCtrls
             novelGatedParam.nImagesPerCycle = Convert.ToInt32(ScanCombobox.SelectedValue);
             // Index -1, when nothing is selected, matches no case, so eTimeFramtType keeps its
             // incoming value.
-            switch (Convert.ToInt32(ScanTypeCombobox.SelectedIndex))
+            switch (ScanTypeCombobox.SelectedIndex)
             {
                 case 0:
                     {

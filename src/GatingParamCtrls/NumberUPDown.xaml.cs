@@ -37,11 +37,6 @@ namespace LanbeFen.GatingParamCtrls
             get { return NumTextValue; }
         }
 
-        public string ValueText
-        {
-            get { return txtNum.Text; }
-        }
-
         private void UserChanged(double value)
         {
             NumTextValue = value;

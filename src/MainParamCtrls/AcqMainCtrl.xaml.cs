@@ -155,8 +155,7 @@ namespace LanbeFen.MainParamCtrls
                         // ignored without changing the value.
                         if (!string.IsNullOrEmpty(paramData.ToString()))
                         {
-                            double val = Convert.ToDouble(paramData);
-                            AcqMain.AcqPositionModel.TableHeight = val;
+                            AcqMain.AcqPositionModel.TableHeight = Convert.ToDouble(paramData);
                         }
                         break;
                     case "DetectorMode": // 探头模式
@@ -185,8 +184,7 @@ namespace LanbeFen.MainParamCtrls
                     case "ScanDirection": //机架进出方向
                         if (!String.IsNullOrEmpty(paramData.ToString()))
                         {
-                            int value = Convert.ToInt32(paramData);
-                            AcqMain.AcqPositionModel.ScanDirection = value;
+                            AcqMain.AcqPositionModel.ScanDirection = Convert.ToInt32(paramData);
                             // Each layout parameter change triggers a table position recalculation
                             // so positions stay consistent with direction, bed count, overlap and
                             // extender use.
@@ -196,24 +194,21 @@ namespace LanbeFen.MainParamCtrls
                     case "BedNumber": //床位数
                         if (!String.IsNullOrEmpty(paramData.ToString()))
                         {
-                            int value = Convert.ToInt32(paramData);
-                            AcqMain.AcqPositionModel.BedNumber = value;
+                            AcqMain.AcqPositionModel.BedNumber = Convert.ToInt32(paramData);
                             AcqMain.OnCalcTablePositionCommand();
                         }
                         break;
                     case "OverlappingRange": //重叠范围
                         if (!String.IsNullOrEmpty(paramData.ToString()))
                         {
-                            int value = Convert.ToInt32(paramData);
-                            AcqMain.AcqPositionModel.OverlappingRange = value;
+                            AcqMain.AcqPositionModel.OverlappingRange = Convert.ToInt32(paramData);
                             AcqMain.OnCalcTablePositionCommand();
                         }
                         break;
                     case "bScanOnExtender": // 是否在延长辅床扫描
                         if (!String.IsNullOrEmpty(paramData.ToString()))
                         {
-                            bool value = Convert.ToBoolean(paramData);
-                            AcqMain.AcqPositionModel.IsScanOnExtenderEnable = value;
+                            AcqMain.AcqPositionModel.IsScanOnExtenderEnable = Convert.ToBoolean(paramData);
                             AcqMain.OnCalcTablePositionCommand();
                         }
                         break;

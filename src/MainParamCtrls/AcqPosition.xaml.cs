@@ -84,14 +84,14 @@ namespace LanbeFen.MainParamCtrls
             if (acqPosition != null)
             {
                 SideViewControl.EventHandler = acqPosition;
-                SideViewControl.ScanPositionOverlap = (double)acqPosition.OverlappingRange;
+                SideViewControl.ScanPositionOverlap = acqPosition.OverlappingRange;
                 // StartTablePosition is scaled by 10 for the side view, so a start of 12.5 becomes
                 // 125.
                 SideViewControl.ScanStartPosition = Convert.ToDouble(acqPosition.StartTablePosition) * 10;
                 SideViewControl.ScanPositionCount = acqPosition.BedNumber;
                 // A ScanDirection of 0 means the scan moves with the table going in; any other
                 // value means the other direction.
-                SideViewControl.ScanByTableIn = acqPosition.ScanDirection.Equals(0) ? true : false;
+                SideViewControl.ScanByTableIn = acqPosition.ScanDirection.Equals(0);
             }
         }
 

@@ -283,7 +283,6 @@ namespace LanbeFen.MainParamCtrls
         private void Btn_Del_Click(object sender, RoutedEventArgs e)
         {
             AcqStopConditionTDModel sctmData = (AcqStopConditionTDModel)StopCondition.SelectedItem;
-            AcqStopConditionTDModel sctmModel = new AcqStopConditionTDModel();
             ObservableCollection<AcqStopConditionTDModel> data = (ObservableCollection<AcqStopConditionTDModel>)StopCondition.ItemsSource;
             if (sctmData == null)
             {

@@ -281,7 +281,7 @@ namespace LanbeFen.Other
             // throws instead of returning the 1N1 default.
             if (TextBox_detector1.Text != null)
             {
-                vDetectorMode_eDetectorIndex = (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector1.Text.ToString());
+                vDetectorMode_eDetectorIndex = (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector1.Text);
             }
             return vDetectorMode_eDetectorIndex;
         }
@@ -294,8 +294,7 @@ namespace LanbeFen.Other
         public NovelScanLocationParam.GantryDetectorMode GetTheProber2()
         {
             // Reads the Text that SetTheProber2 writes, as GetTheProber1 does for detector 1.
-            NovelScanLocationParam.GantryDetectorMode vDetectorMode_eDetectorIndex = (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector2.Text.ToString());
-            return vDetectorMode_eDetectorIndex;
+            return (NovelScanLocationParam.GantryDetectorMode)Enum.Parse(typeof(NovelScanLocationParam.GantryDetectorMode), TextBox_detector2.Text);
         }
 
         public void SetTheProber2(string theprober2)
@@ -329,8 +328,7 @@ namespace LanbeFen.Other
 
         public bool GetUniformityCorrection()
         {
-            bool vDetectorImaging_bUseFloodCorr = CheckBox_bUseFloodCorr.IsChecked.Value;
-            return vDetectorImaging_bUseFloodCorr;
+            return CheckBox_bUseFloodCorr.IsChecked.Value;
         }
 
         public void SetUniformityCorrection(bool uniformitycorrection)
@@ -433,8 +431,7 @@ namespace LanbeFen.Other
 
         public bool GetExtensionOfThePlate()
         {
-            bool vScanLocationParam_bScanOnExtender = CheckBox_bScanOnExtender.IsChecked.Value;
-            return vScanLocationParam_bScanOnExtender;
+            return CheckBox_bScanOnExtender.IsChecked.Value;
         }
 
         public void SetExtensionOfThePlate(bool extensionoftheplate)
@@ -446,8 +443,7 @@ namespace LanbeFen.Other
         {
             // True means the default table height is used; false means the custom height radio is
             // chosen.
-            bool vScanLocationParam_eBedIsHig = radioDefaultTableHeight.IsChecked.Value;
-            return vScanLocationParam_eBedIsHig;
+            return radioDefaultTableHeight.IsChecked.Value;
         }
 
         public void SetTheBedIsHigh(bool eBedIsHig)
@@ -492,11 +488,8 @@ namespace LanbeFen.Other
 
         public int GetBedNumber()
         {
-            double test = this.BedNumber.Value;
-            var text = this.BedNumber.ValueText;
-            // Truncates the control value toward zero; the two locals above are read but not used.
-            int vScanLocationParam_nNumberOfFOV_WB = (int)this.BedNumber.Value;
-            return vScanLocationParam_nNumberOfFOV_WB;
+            // Truncates the control value toward zero.
+            return (int)this.BedNumber.Value;
         }
 
         public void SetBedNumber(int nNumberOfFOV_WB)
@@ -508,8 +501,7 @@ namespace LanbeFen.Other
         {
             // Returns the displayed text of the direction combo; SetTomoScanDirection writes that
             // same text, so the tomo settings round-trip by name rather than by ID.
-            string vScanLocationParam_pScanDirection = ComboBox_ScanDirection.Text;
-            return vScanLocationParam_pScanDirection;
+            return ComboBox_ScanDirection.Text;
         }
 
         public NovelScanLocationParam.ScanDirection GetLocalScanDirection()
@@ -543,8 +535,7 @@ namespace LanbeFen.Other
         {
             // Throws on empty or non-numeric text; GetTomoScanParams catches that and returns
             // false.
-            int vScanLocationParam_nOverlappingRange = int.Parse(ComboBox_OverlappingRange.Text);
-            return vScanLocationParam_nOverlappingRange;
+            return int.Parse(ComboBox_OverlappingRange.Text);
         }
 
         public void SetOverlappingRange(int nNumberOfFOV_WB)
@@ -754,7 +745,6 @@ namespace LanbeFen.Other
                     locationScanParam.nTableHeight = locationScanParam.nDefaultTableHeight;
                 }
                 GetLocalScanParams(ref locationScanParam);
-                NovelDetectorImaging vDetectorImaging = new NovelDetectorImaging();
                 ret = true;
             }
             catch (Exception ex)
@@ -765,7 +755,6 @@ namespace LanbeFen.Other
         }
         public bool SetParams(NovelScanLocationParam locationScanParam, NovelDetectorImaging detectorImageParam)
         {
-            NovelDetectorImaging localdetectorImageParam = new NovelDetectorImaging();
             bool ret = false;
             try
             {

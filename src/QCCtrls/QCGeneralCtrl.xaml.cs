@@ -390,7 +390,7 @@ namespace LanbeFen.QCCtrls
 
             // Reads the displayed text, such as "2400*1920", giving nMatrixX = 2400 and nMatrixY =
             // 1920. Text without '*' leaves the old values.
-            string[] matrixlist = cbx_Matrix.Text.ToString().Split('*');
+            string[] matrixlist = cbx_Matrix.Text.Split('*');
             if (matrixlist != null && matrixlist.Count() > 1)
             {
                 detectorImageParam.nMatrixX = Convert.ToInt32(matrixlist[0]);
@@ -399,7 +399,7 @@ namespace LanbeFen.QCCtrls
 
             // Same "X*Y" parsing as the matrix. For example, "600*480" gives dMaskFovX = 600 and
             // dMaskFovY = 480.
-            string[] fovlist = cbx_Fov.Text.ToString().Split('*');
+            string[] fovlist = cbx_Fov.Text.Split('*');
             if (fovlist != null && fovlist.Count() > 1)
             {
                 detectorImageParam.dMaskFovX = Convert.ToInt32(fovlist[0]);

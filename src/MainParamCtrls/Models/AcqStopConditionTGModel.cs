@@ -398,7 +398,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                     // Inverse of the millisecond conversion; integer division drops remainders, so
                     // 90500 ms in minutes reads back as 1.
-                    TimePerAngle = AcqDateUnit.Equals("0") ? (int)tomoScanStopCriteria.nTimePerAngle / 1000 : tomoScanStopCriteria.nTimePerAngle / 60 / 1000;
+                    TimePerAngle = AcqDateUnit.Equals("0") ? tomoScanStopCriteria.nTimePerAngle / 1000 : tomoScanStopCriteria.nTimePerAngle / 60 / 1000;
                 }
                 else
                 {
@@ -567,7 +567,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
                         // Milliseconds back to seconds or whole minutes, with integer division
                         // truncating the remainder.
-                        TimePerAngle = AcqDateUnit.Equals("0") ? (int)gatedTomoScanStopCriteria.nTimePerAngle / 1000 : gatedTomoScanStopCriteria.nTimePerAngle / 60 / 1000;
+                        TimePerAngle = AcqDateUnit.Equals("0") ? gatedTomoScanStopCriteria.nTimePerAngle / 1000 : gatedTomoScanStopCriteria.nTimePerAngle / 60 / 1000;
                     }
                     else
                     {

@@ -110,7 +110,7 @@ namespace LanbeFen.MainParamCtrls.Models
 
             // Unit 0 means seconds and anything else means minutes, stored in milliseconds: 3
             // minutes gives 180000. A null ScanModelUnit throws at the line above.
-            stopCriteria.nScanTimeStepWB = ScanModelUnit.Equals("0") ? Convert.ToInt32(PerStepTime) * 1000 : Convert.ToInt32(PerStepTime * 60) * 1000;
+            stopCriteria.nScanTimeStepWB = ScanModelUnit.Equals("0") ? PerStepTime * 1000 : PerStepTime * 60 * 1000;
             // Table speed is sent scaled by 10, so 15 gives 150.
             stopCriteria.nTableScanSpeedWB = ScanSpeed * 10;
             return true;

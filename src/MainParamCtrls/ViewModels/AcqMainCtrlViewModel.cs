@@ -802,10 +802,7 @@ namespace LanbeFen.MainParamCtrls.ViewModels
         {
             // The argument arrives as an object, for example from a command parameter, and must
             // box a GantryDetectorMode or the cast throws.
-            NovelSPECTAcqDefine.NovelScanLocationParam.GantryDetectorMode _detectorModel =
-                (NovelSPECTAcqDefine.NovelScanLocationParam.GantryDetectorMode)detectorModel;
-
-            CurrentDetectorMode = _detectorModel;
+            CurrentDetectorMode = (NovelSPECTAcqDefine.NovelScanLocationParam.GantryDetectorMode)detectorModel;
             if (this.StopConditionTGModel == null)
             {
                 return;

@@ -87,9 +87,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             AxialReconProtoData.ReconEndPosition = novelCTScanParam.axialScanParam.ct_ReconParam.reconEndPosition;
             AxialReconProtoData.ImageThickness = novelCTScanParam.axialScanParam.ct_ReconParam.imageThickness;
             // Ibc, Demotion and Mar are always reset to 0 when loading from the device.
-            AxialReconProtoData.Ibc = (uint)0;
-            AxialReconProtoData.Demotion = (uint)0;
-            AxialReconProtoData.Mar = (uint)0;
+            AxialReconProtoData.Ibc = 0;
+            AxialReconProtoData.Demotion = 0;
+            AxialReconProtoData.Mar = 0;
             AxialReconProtoData.WinWidth = novelCTScanParam.axialScanParam.ct_ReconParam.width;
             AxialReconProtoData.WinLevel = novelCTScanParam.axialScanParam.ct_ReconParam.level;
             AxialReconProtoData.FullRecon = novelCTScanParam.axialScanParam.ct_ReconParam.fullRecon;
@@ -147,9 +147,9 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             AxialReconProtoData.ReconStartPosition = protocols.ReconData.ReconStartPosition;
             AxialReconProtoData.ReconEndPosition = protocols.ReconData.ReconEndPosition;
             AxialReconProtoData.ImageThickness = protocols.ReconData.ImageThickness;
-            AxialReconProtoData.Ibc = (uint)0;
-            AxialReconProtoData.Demotion = (uint)0;
-            AxialReconProtoData.Mar = (uint)0;
+            AxialReconProtoData.Ibc = 0;
+            AxialReconProtoData.Demotion = 0;
+            AxialReconProtoData.Mar = 0;
             AxialReconProtoData.WinWidth = protocols.ReconData.WinWidth;
             AxialReconProtoData.WinLevel = protocols.ReconData.WinLevel;
             AxialReconProtoData.FullRecon = protocols.ReconData.FullRecon;
@@ -351,7 +351,6 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             // or second controller.
             bool b1 = false;
             bool b2 = false;
-            bool b = false;
 
             //除了CT模式下创建scoutImage-controller为0索引的定位像SelectWin，其他（CT/NM/MPH）模式不显示SelectWin
             if (!CurrentCTScanWidget.CTMode)
@@ -383,12 +382,12 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                             {
                                 // Debug output only; it compiles away unless DEBUG is defined.
                                 Debug.WriteLine("NMModeCreateStart：{0},End:{1},NM{2}", ls, le, 1);
-                                b1 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(0).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
+                                b1 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(0).CreateCTScanScope(NoTOPOProtocols[i], ls, le) != -1;
                             }
                             if (CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1) != null)
                             {
                                 Debug.WriteLine("NMModeCreateStart：{0},End:{1},NM{2}", ls, NoTOPOProtocols[i].ReconData.ReconEndPosition, 2);
-                                b2 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1).CreateCTScanScope(NoTOPOProtocols[i], ls, le).Equals(-1) ? false : true;
+                                b2 |= CurrentCTScanWidget.GetSPECTScanImagePanelAt(j).GetScoutImageController(1).CreateCTScanScope(NoTOPOProtocols[i], ls, le) != -1;
                             }
                         }
                     }
@@ -410,8 +409,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                     }
                 }
             }
-            if (b1 != false || b2 != false) { b = true; }
-            return b;
+            return b1 || b2;
         }
         /// <summary>
         /// Stores the index returned by the CT scout controller as the protocol's scope number,

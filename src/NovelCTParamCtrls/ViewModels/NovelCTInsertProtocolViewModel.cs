@@ -28,8 +28,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
             protocol.IsPopOpen = false;
             // The dialog edits a JSON round-tripped copy of the Clone result, so changes made
             // while choosing a kind do not reach the caller's protocol until Insert hands it back.
-            var pro = JsonHelper.Convert<GarsaRixs>(protocol.Clone());
-            this.selectProtocolItem = pro;
+            this.selectProtocolItem = JsonHelper.Convert<GarsaRixs>(protocol.Clone());
             // A fresh "N" format GUID (32 hex digits, no hyphens) keeps the inserted item from
             // sharing an ID with the protocol it was copied from.
             this.selectProtocolItem.ProtocolID = Guid.NewGuid().ToString("N");
@@ -44,7 +43,7 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
 
             // The check is case-insensitive and matches "TOPO" anywhere in the type, so "topo" and
             // "TOPO_LOW" both count as localizer. A null ProtocolType throws here.
-            IsLocalizer = protocol.ProtocolType.ToUpper().Contains("TOPO") ? true : false;
+            IsLocalizer = protocol.ProtocolType.ToUpper().Contains("TOPO");
             // LoadData must run after IsLocalizer is set, because it reads that flag to decide
             // which kinds are enabled.
             LoadData();
