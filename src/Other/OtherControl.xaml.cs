@@ -1,3 +1,4 @@
+using LanbeFen.MainParamCtrls.Models;
 using NovelLogManagement;
 using NovelMedicalPlatformConfigNS;
 using NovelSPECTAcqDefine;
@@ -38,7 +39,7 @@ namespace LanbeFen.Other
                     // The setter writes numTextValue first so BedNum below reads the clamped
                     // value; total range is 40 per bed minus overlap per join, e.g. 3 beds with
                     // overlap 2 gives 3*40 - 2*2 = 116.
-                    SumCollectionScope.Text = (((BedNum * 40) - (BedNum - 1) * iOverlap)).ToString();
+                    SumCollectionScope.Text = (((BedNum * AcqPositionModel.BedLength) - (BedNum - 1) * iOverlap)).ToString();
                     OnBedNumberChanged((int)numTextValue);
                     if (ChangeValue != null)
                     {
@@ -49,7 +50,7 @@ namespace LanbeFen.Other
                 else if (value > 6)
                 {
                     numTextValue = 6;
-                    SumCollectionScope.Text = (((BedNum * 40) - (BedNum - 1) * iOverlap)).ToString();
+                    SumCollectionScope.Text = (((BedNum * AcqPositionModel.BedLength) - (BedNum - 1) * iOverlap)).ToString();
                     OnBedNumberChanged((int)numTextValue);
                     if (ChangeValue != null)
                     {
@@ -59,7 +60,7 @@ namespace LanbeFen.Other
                 else
                 {
                     numTextValue = value;
-                    SumCollectionScope.Text = (((BedNum * 40) - (BedNum - 1) * iOverlap)).ToString();
+                    SumCollectionScope.Text = (((BedNum * AcqPositionModel.BedLength) - (BedNum - 1) * iOverlap)).ToString();
                     OnBedNumberChanged((int)numTextValue);
                     if (ChangeValue != null)
                     {
@@ -862,7 +863,7 @@ namespace LanbeFen.Other
             }
             // Recomputes the total range with the current bed count, e.g. BedNum 2 and overlap 3
             // gives 80 - 3 = 77.
-            SumCollectionScope.Text = (((BedNum * 40) - (BedNum - 1) * iOverlap)).ToString();
+            SumCollectionScope.Text = (((BedNum * AcqPositionModel.BedLength) - (BedNum - 1) * iOverlap)).ToString();
         }
 
         private void TextBox_CustomTableHeight_LostFocus(object sender, RoutedEventArgs e)

@@ -15,7 +15,7 @@ namespace LanbeFen.MainParamCtrls.Models
         /// <summary>
         /// Length of one bed position in cm.
         /// </summary>
-        private const int BedLength = 40;
+        public const int BedLength = 40;
 
         private double tableHeight;
         private ObservableCollection<NovelSPECTAcqConfigItem> patientPositionsDataSource;
