@@ -125,7 +125,7 @@ namespace LanbeFen.GatingParamCtrls
             // Each section is taken out of the XAML tree, unregistered, and then wrapped in a
             // titled panel. A section must be removed before wrapping, because an element cannot
             // have two parents.
-            this.ScanSetting.Children.Remove(DoorSet);
+            this.ScanSetting.Children.Remove(GatingSet);
             this.ScanSetting.Children.Remove(HeartSet);
             this.ScanSetting.Children.Remove(PvcSetting);
             this.ScanSetting.Children.Remove(HeartInfo);
@@ -134,8 +134,8 @@ namespace LanbeFen.GatingParamCtrls
             #region 门控信息
             // Unregistering the names keeps the wrapping from clashing with names already taken.
             // The code-behind fields still refer to the same elements.
-            this.ScanSetting.UnregisterName("DoorSet");
-            NovelUILib.NovelSetScanPanel t1 = new NovelUILib.NovelSetScanPanel("门控信息", DoorSet);
+            this.ScanSetting.UnregisterName("GatingSet");
+            NovelUILib.NovelSetScanPanel t1 = new NovelUILib.NovelSetScanPanel("门控信息", GatingSet);
             this.ScanSetting.Children.Add(t1);
             #endregion
 

@@ -192,8 +192,8 @@ namespace LanbeFen.NovelCTParamCtrls.ViewModels
                     {
                         // If no template has this type, FirstOrDefault yields null and the
                         // conversion receives that null.
-                        var GarsaRix = JsonHelper.Convert<GarsaRixs>(initProtocols.Where(p => p.ProtocolType.ToUpper() == protocol.protocolType.ToUpper()).FirstOrDefault());
-                        var defaultProtocol = ConvertToGarsaRixs(GarsaRix, protocol);
+                        var template = JsonHelper.Convert<GarsaRixs>(initProtocols.Where(p => p.ProtocolType.ToUpper() == protocol.protocolType.ToUpper()).FirstOrDefault());
+                        var defaultProtocol = ConvertToGarsaRixs(template, protocol);
                         defaultProtocols.Add(defaultProtocol);
                     }
                 }
